@@ -1,0 +1,9 @@
+namespace Melreza.WebStore.Client
+{
+	/// <summary>
+	/// Marker subtype with no extra members.
+	/// </summary>
+	public class ExtendedCurrency : Currency
+	{
+	}
+}

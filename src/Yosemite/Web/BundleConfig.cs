@@ -1,0 +1,48 @@
+using Melreza.WebStore.Yosemite.Web.Runtime.Configuration;
+using Melreza.WebStore.Yosemite.Web.Runtime.Providers;
+using Melreza.WebStore.Yosemite.Web.Runtime.Web.Optimization;
+using System.Web.Mvc;
+using System.Web.Optimization;
+
+namespace Melreza.WebStore.Yosemite.Web
+{
+    public static class BundleConfig
+    {
+        /// <summary>
+        /// Resolves providers, appenders and configuration from the MVC resolver, so it must run
+        /// after that resolver is set.
+        /// </summary>
+        public static void RegisterBundles(BundleCollection bundles)
+        {
+            var ScriptBundleProviders = DependencyResolver.Current.GetServices<IScriptBundleProvider>();
+            var ScriptBundleAppenders = DependencyResolver.Current.GetServices<IScriptBundleAppender>();
+            var YosemiteConfiguration = DependencyResolver.Current.GetService<YosemiteConfiguration>();
+
+            // Themes
+            Bundle StyleBundle = new StyleBundle("~/Styles").IncludeDirectory(string.Format("~/Themes/{0}/", YosemiteConfiguration.Theme), "*.css", true);
+            // The shared folder is optional, so it is only included when present; a missing
+            // directory would otherwise fail the include.
+            if (BundleTable.VirtualPathProvider.DirectoryExists("~/Themes/_Shared/"))
+                StyleBundle = StyleBundle.IncludeDirectory("~/Themes/_Shared/", "*.css", true);
+            // Inserted at position 0 so relative url() references are rewritten before any
+            // minifying transform runs.
+            StyleBundle.Transforms.Insert(0, new CssUrlRewriter());
+            bundles.Add(StyleBundle);
+
+            foreach (var bundleProvider in ScriptBundleProviders)
+            {
+                var theBundles = bundleProvider.GetBundles();
+                foreach (var theBundle in theBundles)
+                {
+                    // Every appender runs on each bundle before it is registered, so all appenders
+                    // see the bundle before the collection does.
+                    foreach (var appender in ScriptBundleAppenders)
+                    {
+                        appender.Append(theBundle);
+                    }
+                    bundles.Add(theBundle);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using System.Web.Optimization;
+
+namespace Melreza.WebStore.Yosemite.Web.Runtime.Providers
+{
+    public interface IBundleProvider
+    {
+        IEnumerable<Bundle> GetBundles();
+    }
+}
