@@ -4,6 +4,7 @@ using System.Web.Mvc;
 using System.Web.Routing;
 using Melreza.WebStore.Client;
 using Melreza.WebStore.Yosemite.Web.App_Start;
+using DependencyResolver = System.Web.Mvc.DependencyResolver;
 
 namespace Melreza.WebStore.Yosemite.Web
 {

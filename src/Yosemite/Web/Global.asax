@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Melreza.WebStore.Yosemite.Web.MvcApplication" Language="C#" %>
