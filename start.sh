@@ -66,11 +66,13 @@ http {
 EOF
 nginx -e "$run/nginx-error.log" -c "$run/nginx.conf" & pids+=($!)
 
-# The first request starts the application (and compiles its views), which takes a while under Mono.
-for i in $(seq 60); do
-    curl -s -o /dev/null -m 300 "http://127.0.0.1:$PORT/" && break
-    sleep 1
+# Waits for the FastCGI server to listen; the first request then starts the application (and compiles its views), which
+# takes a while under Mono.
+for i in $(seq 120); do
+    (echo > /dev/tcp/127.0.0.1/$FASTCGI_PORT) 2>/dev/null && break
+    sleep 0.5
 done
+curl -s -o /dev/null -m 300 "http://127.0.0.1:$PORT/" || true
 echo "The store is at http://127.0.0.1:$PORT/"
 if [ $# -gt 0 ]; then
     "$@"

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Web;
 using Melreza.WebStore.Yosemite.Web.App_Start;
 using Melreza.WebStore.Yosemite.Web.Runtime.Ninject;
@@ -21,12 +23,37 @@ namespace Melreza.WebStore.Yosemite.Web.App_Start
             kernel.Components.Add<INinjectHttpApplicationPlugin, RequestScopePlugin>();
             var resolver = new NinjectDependencyResolver(kernel);
             kernel.Bind<Client.IDependencyResolver>().ToConstant(resolver);
-            resolver.LoadModules(new Client.DependencyModule());
+            resolver.LoadModules(new Client.WebStoreClientDependencyModule(), new Client.DependencyModule());
             Client.DependencyResolver.Instance = resolver;
-            System.Web.Mvc.DependencyResolver.SetResolver(t => kernel.TryGet(t), t => kernel.GetAll(t));
+            System.Web.Mvc.DependencyResolver.SetResolver(new MvcDependencyResolver(kernel));
 
             Areas.Setup.Runtime.Web.SetupModule.Start();
             CacheConfig.Start();
+        }
+
+        /// <summary>
+        /// Gives MVC what the kernel resolves, and null for the interfaces and abstract classes it does not bind. A class
+        /// (a controller, a view) that cannot be built fails with its cause, where the kernel's TryGet and the resolver
+        /// MVC builds from two delegates would both hide it behind a null.
+        /// </summary>
+        private class MvcDependencyResolver : System.Web.Mvc.IDependencyResolver
+        {
+            private readonly IKernel _kernel;
+
+            public MvcDependencyResolver(IKernel kernel)
+            {
+                _kernel = kernel;
+            }
+
+            public object GetService(Type serviceType)
+            {
+                return serviceType.IsInterface || serviceType.IsAbstract ? _kernel.TryGet(serviceType) : _kernel.Get(serviceType);
+            }
+
+            public IEnumerable<object> GetServices(Type serviceType)
+            {
+                return _kernel.GetAll(serviceType);
+            }
         }
     }
 }

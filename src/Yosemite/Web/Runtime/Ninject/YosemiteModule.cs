@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Reflection;
 using System.Runtime.Caching;
 using System.ServiceModel;
 using System.Web;
@@ -11,7 +12,6 @@ using Melreza.WebStore.Yosemite.Web.Runtime.Configuration;
 using Melreza.WebStore.Yosemite.Web.Runtime.Logger;
 using Melreza.WebStore.Yosemite.Web.Runtime.Managers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Notifier;
-using Melreza.WebStore.Yosemite.Web.Runtime.Notifiers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Providers;
 using Melreza.WebStore.Yosemite.Web.Runtime.UserContext;
 using global::Ninject;
@@ -35,11 +35,13 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Ninject
             Bind<ILogger>().ToMethod(c => new RawFileLogger(HostingEnvironment.MapPath("~/App_Data/Logs"), "log")).InSingletonScope();
             Bind<ILoggerHandler>().To<TraceLoggerHandler>().InSingletonScope();
 
-            // Request, user context and notifications
+            // Request, user context and notifications. A Lazy<T> resolves T on its first use, so that managers that need
+            // each other can be built.
+            Bind(typeof(Lazy<>)).ToMethod(c => typeof(YosemiteModule).GetMethod("CreateLazy", BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(c.GenericArguments).Invoke(null, new object[] { c.Kernel }));
             Bind<HttpContext>().ToMethod(c => HttpContext.Current);
             Bind<HttpContextWrapper>().ToMethod(c => new HttpContextWrapper(HttpContext.Current));
             Bind<IUserContext>().To<SessionUserContext>().InRequestScope();
-            Bind<INotifier>().To<Notifier>().InRequestScope();
+            Bind<INotifier>().To<Notifiers.Notifier>().InRequestScope();
 
             // Caches: "application" keeps values across requests under the cache profiles its consumer names,
             // "request" for the current request only.
@@ -72,6 +74,11 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Ninject
 
             // Providers
             Bind<IScriptBundleProvider>().To<BaseScriptBundleProvider>().InSingletonScope();
+        }
+
+        private static Lazy<T> CreateLazy<T>(IKernel kernel)
+        {
+            return new Lazy<T>(() => kernel.Get<T>());
         }
 
         /// <summary>
