@@ -6,6 +6,8 @@ using Melreza.WebStore.Client;
 using Melreza.WebStore.Services.Contract.Data.Store;
 using Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime.Helpers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Cache;
+using Country = Melreza.WebStore.Services.Contract.Data.Store.Country;
+using Region = Melreza.WebStore.Services.Contract.Data.Store.Region;
 
 namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 {

@@ -5,6 +5,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
     using System.Linq;
     using Cache;
     using Client;
+    using Melreza.WebStore.Services.Contract.Data.Store;
 
     public class InventoryManager : IInventoryManager
     {
@@ -31,11 +32,11 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
                 });
         }
 
-        public IEnumerable<Services.Contract.Data.Store.Stock> GetInventories(IEnumerable<Guid> productIds)
+        public IEnumerable<Stock> GetInventories(IEnumerable<Guid> productIds)
         {
             // The cache key is "Inventory" followed by each product id in the given order, so the
-            // same ids in a different order make a separate session entry.
-            return _cacheManager.GetOrAdd(Dependency.Session, () => _storeServiceClient.GetInventory(productIds, _userContextManager.Location.ToServiceParameter()), new[] { new Key("Inventory") }.Concat(productIds.Select(id => new Key(id.ToString()))).ToArray());
+            // same ids in a different order make a separate entry for the location.
+            return _cacheManager.GetOrAdd(Dependency.Location, () => _storeServiceClient.GetInventory(productIds, _userContextManager.Location.ToServiceParameter()), new[] { new Key("Inventory") }.Concat(productIds.Select(id => new Key(id.ToString()))).ToArray());
         }
     }
 }

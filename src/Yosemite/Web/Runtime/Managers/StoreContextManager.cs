@@ -6,6 +6,7 @@ using Melreza.WebStore.Services.Contract.Data.Store;
 using Melreza.WebStore.Yosemite.Web.Runtime.Cache;
 using Melreza.WebStore.Yosemite.Web.Runtime.Exceptions;
 using Melreza.WebStore.Yosemite.Web.Runtime.Extensions;
+using Region = Melreza.WebStore.Services.Contract.Data.Store.Region;
 
 
 namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
@@ -49,7 +50,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <summary>
         /// Gets the current store context depending of the current culture.
         /// </summary>
-        public StoreContext DefaultStoreContext
+        public virtual StoreContext DefaultStoreContext
         {
             // Passing null caches the context under the default culture key, so every property
             // read shares one cached entry.
@@ -59,7 +60,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <summary>
         /// Gets the available configurations.
         /// </summary>
-        public IEnumerable<DataStoreConfiguration> DataStoreConfigurations
+        public virtual IEnumerable<DataStoreConfiguration> DataStoreConfigurations
         {
             get
             {
@@ -80,7 +81,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <param name="countryId">The country identifier.</param>
         /// <param name="cultureId">The culture id.</param>
         /// <returns>The available regions.</returns>
-        public IEnumerable<Region> GetRegions(int countryId, int cultureId)
+        public virtual IEnumerable<Region> GetRegions(int countryId, int cultureId)
         {
             // The cached regions depend on culture and are keyed by country only; the culture id
             // reaches the service call but is not part of the key.
@@ -96,7 +97,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// </summary>
         /// <param name="cultureId">The culture id.</param>
         /// <returns>The default configuration.</returns>
-        public DataStoreConfiguration GetDefaultConfiguration(int? cultureId)
+        public virtual DataStoreConfiguration GetDefaultConfiguration(int? cultureId)
         {
             // Configurations matching the requested culture come first, then default culture,
             // default country and default currency; with no culture match the defaults decide. The
@@ -114,9 +115,9 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// </summary>
         /// <param name="cultureId">The culture identifier.</param>
         /// <returns>The store context.</returns>
-        StoreContext IStoreContextManager.GetContext(int cultureId)
+        public virtual StoreContext GetContext(int cultureId)
         {
-            return this.GetContext(cultureId);
+            return this.GetContext((int?)cultureId);
         }
 
         /// <summary>
