@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Web;
 using System.Web.SessionState;
@@ -9,6 +10,10 @@ namespace Melreza.WebStore.Tests
     {
         public static HttpContext NewContext(string url = "http://127.0.0.1/", string query = "")
         {
+            // The application's paths, as ASP.NET sets them: without them Mono's web configuration (and with it
+            // ConfigurationManager.GetSection and MemoryCache) fails once System.Web is loaded.
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
             var context = new HttpContext(new HttpRequest("", url, query), new HttpResponse(new StringWriter()));
             var session = new HttpSessionStateContainer("test", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
             SessionStateUtility.AddHttpSessionStateToContext(context, session);

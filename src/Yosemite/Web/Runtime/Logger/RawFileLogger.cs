@@ -4,6 +4,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Logger
     using System.IO;
     using System.Threading.Tasks;
     using Melreza.WebStore.Client;
+    using File = System.IO.File;
 
     /// <summary>
     /// An implementation of ILogger responsible for writing log in file asynchronously (example: "/log/log140702.txt").
