@@ -33,6 +33,7 @@ cp node_modules/jquery-validation/dist/jquery.validate.js \
 dotnet build WebStore.slnx -nologo -v q
 
 rm -rf "$run" && mkdir -p "$run/tmp"
+export MONO_IOMAP=all
 if [ -f stubs/Services/Services.csproj ]; then
     mono stubs/Services/bin/Debug/net48/StandInServices.exe 8731 > "$run/services.log" 2>&1 & pids+=($!)
 fi
