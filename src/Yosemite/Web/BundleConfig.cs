@@ -43,6 +43,15 @@ namespace Melreza.WebStore.Yosemite.Web
                     bundles.Add(theBundle);
                 }
             }
+
+            // The setup area's styles and scripts
+            foreach (var bundleProvider in DependencyResolver.Current.GetServices<IBundleProvider>())
+            {
+                foreach (var theBundle in bundleProvider.GetBundles())
+                {
+                    bundles.Add(theBundle);
+                }
+            }
         }
     }
 }
