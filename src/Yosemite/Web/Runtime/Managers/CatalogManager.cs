@@ -269,7 +269,15 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public IEnumerable<Catalog> GetCatalogs()
         {
             return GetOrAdd(
-                () => _catalogServiceClient.Catalog.ToArray(),
+                () =>
+                {
+                    var query = this._catalogServiceClient.Catalogs.Include(cata => cata.Files).Include(cata => cata.Categories.Select(cate => cate.Files)).
+                                    Include(cata => cata.Categories.Select(cate => cate.ParentCategoryHierarchies));
+                    query = this.IncludeMetadata(query, cata => (cata as ExtendedCatalog).Metadatas);
+                    query = this.IncludeMetadata(query, cata => cata.Categories.Select(cate => (cate as ExtendedCategory).Metadatas));
+
+                    return query.Where(c => (!c.StartDate.HasValue || c.StartDate.HasValue && DateTimeOffset.Now >= c.StartDate.Value) && (!c.EndDate.HasValue || c.EndDate.HasValue && DateTimeOffset.Now <= c.EndDate.Value)).ToArray();
+                },
                 "Catalogs");
         }
 
@@ -290,17 +298,23 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>IEnumerable of BaseProduct</returns>
         public IEnumerable<BaseProduct> GetRootCategoriesProducts()
         {
-            // Only the top five category products ordered by the "ProductRecommendation" sort are
-            // kept. ToArray runs the service query before Cast and Select, which then run in
-            // memory.
+            // Every catalog product comes with brand, categories, lowest-quantity price and
+            // attribute values with their attributes and files already loaded, for both reference
+            // and variable products. A variable product's own fields are not loaded here, only its
+            // default variant's; the filter keeps a product only when an order-0 category is online
+            // under an online parent coded "root".
             return GetOrAdd(
-                () => _catalogServiceClient.Category
-                    .CurrentCatalog()
-                    .Sort("ProductRecommendation")
-                    .Skip(0).Take(5)
-                    .ToArray()
-                    .Cast<CategoryProduct>()
-                    .Select(cp => cp.Product),
+                () => _catalogServiceClient.Products.Include(p => p.Brand)
+                    .Include(p => p.ProductCategories)
+                    .Include(p => (p as ReferenceProduct).PriceWithLowerQuantity)
+                    .Include(p => (p as ReferenceProduct).AttributeValues.Select(av => av.Attribute))
+                    .Include(p => (p as ReferenceProduct).AttributeValues.Select(a => a.Files))
+                    .Include(p => (p as VariableProduct).DefaultVariantProduct.Brand)
+                    .Include(p => (p as VariableProduct).DefaultVariantProduct.PriceWithLowerQuantity)
+                    .Include(p => (p as VariableProduct).DefaultVariantProduct.AttributeValues.Select(av => av.Attribute))
+                    .Include(p => (p as VariableProduct).DefaultVariantProduct.AttributeValues.Select(av => av.Files))
+                    .Where(p => p.ProductCategories.Any(pc => pc.Order == 0 && pc.Product.IsOnline && pc.Category.IsOnline && pc.Category.ParentCategoryHierarchies.Any(pch=> pch.ParentCategory.IsOnline && pch.ParentCategory.Code == "root")))
+                    .ToList(),
                 "CategoriesProducts");
         }
 
@@ -310,17 +324,35 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>IEnumerable of BaseProduct</returns>
         public IEnumerable<BaseProduct> GetHomeProducts()
         {
-            // The catalog id is part of the cache key because the query filters on it; the
-            // commercial brand and product count come from configuration and are not in the key.
+            // The catalog id is part of the cache key because the query filters on it; the home
+            // category and product count come from configuration and are not in the key.
             return GetOrAdd(
                 () =>
-                    _catalogServiceClient.CatalogProduct
-                        .Where(cp => cp.CatalogId == _userContextManager.CatalogId)
-                        .Where(cp => (cp.Product as StandardProduct).Brand.Code == _yosemiteConfiguration.CommercialBrand)
-                        .Sort("ProductRecommendation")
-                        .Skip(0).Take(_yosemiteConfiguration.DefaultProductCount)
-                        .ToArray()
-                        .Select(cp => cp.Product),
+                    // Eager-loads the product graph so the caller gets brands, attribute files and prices
+                    // without further service round trips. The casts reach members that exist only on
+                    // reference or variable products, and the variant paths fill the default variant shown
+                    // in a variable product's place.
+                    _catalogServiceClient.CategoryProducts.Include(p => p.Product.Brand)
+                        .Include(p => p.Product.AttributeValues.Select(av => av.Files))
+                        .Include(p => p.Product.AttributeValues.Select(av => av.Attribute))
+                        .Include(p => (p.Product as ReferenceProduct).PriceWithLowerQuantity)
+                        .Include(p => (p.Product as VariableProduct).DefaultVariantProduct.Brand)
+                        .Include(p => (p.Product as VariableProduct).DefaultVariantProduct
+                            .PriceWithLowerQuantity)
+                        .Include(p => (p.Product as VariableProduct).DefaultVariantProduct.AttributeValues
+                            .Select(av => av.Files))
+                        .Include(
+                            p =>
+                                (p.Product as VariableProduct).DefaultVariantProduct.AttributeValues.Select(av => av.Attribute))
+                        .Where(
+                            cp =>
+                                cp.Category.Code == _yosemiteConfiguration.HomeCategory &&
+                                cp.Category.CatalogId == _userContextManager.CatalogId && cp.Product.IsOnline)
+                        .OrderBy(cp => cp.Order)
+                        .Take(_yosemiteConfiguration.DefaultProductCount)
+                        .ToList()
+                        .Select(cp => cp.Product)
+                        .ToList(),
                 "HomeProducts",
                 new ValueKey("CatalogId", _userContextManager.CatalogId));
         }
@@ -336,7 +368,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             // more than one brand with that code.
             return GetOrAdd(
                 () =>
-                    _catalogServiceClient.Brand
+                    IncludeMetadata(_catalogServiceClient.Brands.Include(b => b.LogoFile), b => (b as ExtendedBrand).Metadatas)
                         .Where(b => b.Code == code)
                         .SingleOrDefault(),
                 "Brand",
@@ -350,7 +382,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public IEnumerable<Carrier> GetCarriers()
         {
             return GetOrAdd(
-                () => _catalogServiceClient.Carrier.ToArray(),
+                () => _catalogServiceClient.Carriers.Include(c => c.File).ToList(),
                 "Carriers");
         }
 
@@ -362,15 +394,37 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>ReferenceProduct</returns>
         public ReferenceProduct GetProduct(string catalogCode, string sku)
         {
-            // Single throws unless exactly one product in the catalog has the SKU. The catalog
-            // code is keyed under the "Catalog" name, next to the "Catalog"/"Product" query key.
+            // The catalog code is keyed under the "Catalog" name, next to the "Catalog"/"Product"
+            // query key.
             return GetOrAdd(
-                () => _catalogServiceClient.Product
-                    .Where(p => (p as StandardProduct).Catalogs
-                        .Where(c => c.Catalog.Code == catalogCode).Count() > 0)
-                        .Where(p => (p as StandardProduct).Skus
-                            .Where(s => s.Code == sku).Count() > 0)
-                        .Single(),
+                () =>
+                {
+                    // The cast lets the Include and IncludeMetadata calls below be chained onto the
+                    // filtered query; it must be a ServiceQueryable or the cast throws.
+                    var rProducts = (ServiceQueryable<ReferenceProduct>)(from rp in _catalogServiceClient.Products.OfType<ReferenceProduct>()
+                                                    where rp.Catalog.Code == catalogCode && rp.IsOnline && rp.SKU == sku
+                                                    select rp);
+
+                    // Each variant path is cast through VariantProduct, so its related data loads only
+                    // when the product found is a variant.
+                    var rProducts2 = rProducts.Include(p => p.Brand.LogoFile)
+                                    .Include(p => p.AttributeValues.Select(av => av.Files))
+                                    .Include(p => p.AttributeValues.Select(av => av.Attribute))
+                                    .Include(p => (p as ReferenceProduct).PriceWithLowerQuantity)
+                                    .Include(p => (p as VariantProduct).VariableProduct.AttributeValues.Select(av => av.Files))
+                                    .Include(p => (p as VariantProduct).VariableProduct.AttributeValues.Select(av => av.Attribute))
+                                    .Include(p => (p as VariantProduct).VariableProduct.VariantProducts.Select(vp => vp.AttributeValues.Select(av => av.Files)))
+                                    .Include(p => (p as VariantProduct).VariableProduct.VariantProducts.Select(vp => vp.AttributeValues.Select(av => av.Attribute)))
+                                    .Include(p => (p as VariantProduct).VariableProduct.Brand.LogoFile);
+
+                    // Each metadata include targets one extended product type, so all three are chained to
+                    // cover bundle, variant and standard products.
+                    var rProducts3 = IncludeMetadata(rProducts2, p => (p as ExtendedBundleProduct).Metadatas);
+                    var rProducts4 = IncludeMetadata(rProducts3, p => (p as ExtendedVariantProduct).Metadatas);
+                    var rProducts5 = IncludeMetadata(rProducts4, p => (p as ExtendedStandardProduct).Metadatas);
+                    // Returns null when no online product matches the catalog and SKU.
+                    return rProducts5.FirstOrDefault();
+                },
                 "Product",
                 new ValueKey(QueryCacheKeyName, catalogCode),
                 new ValueKey("SKU", sku));
@@ -386,14 +440,33 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             // Each Include is added only when metadata types exist, so the returned product may
             // lack metadata on services without them; an unknown id gives null.
             return GetOrAdd(
-                () => IncludeMetadata(
-                    IncludeMetadata(
-                        IncludeMetadata(
-                            IncludeMetadata(_catalogServiceClient.Product, p => ((StandardProduct)p).Metadata),
-                            p => ((Variant)p).Metadata),
-                        p => ((Bundle)p).Metadata),
-                    p => ((StandardProduct)p).CategoryRecommendations.AsQueryable().Select(cf => cf.Metadata))
-                    .SingleOrDefault(p => p.ProductId == productId),
+                () =>
+                {
+                    // The `as` casts inside Include only name navigation paths for product subtypes. A
+                    // product of another type simply lacks those paths, so one query covers variants,
+                    // bundles and standard products.
+                    ServiceQueryable<BaseProduct> query =
+                        this._catalogServiceClient.Products.Include(p => p.Brand.LogoFile)
+                            .Include(p => p.AttributeValues.Select(av => av.Files))
+                            .Include(p => p.AttributeValues.Select(av => av.Attribute))
+                            .Include(p => (p as ReferenceProduct).PriceWithLowerQuantity)
+                            .Include(p => (p as VariantProduct).VariableProduct.AttributeValues.Select(av => av.Files))
+                            .Include(p => (p as VariantProduct).VariableProduct.AttributeValues.Select(av => av.Attribute))
+                            .Include(p => (p as VariantProduct).VariableProduct.VariantProducts.Select(vp => vp.AttributeValues.Select(av => av.Files)))
+                            .Include(p => (p as VariantProduct).VariableProduct.VariantProducts.Select(vp => vp.AttributeValues.Select(av => av.Attribute)))
+                            .Include(p => (p as VariantProduct).VariableProduct.Brand.LogoFile);
+                    // Each call wraps the current query and must be reassigned, or its metadata include is
+                    // lost.
+                    query = this.IncludeMetadata<BaseProduct, IEnumerable<BundleMetadata>>(
+                        query, p => (p as ExtendedBundleProduct).Metadatas);
+                    query = this.IncludeMetadata<BaseProduct, IEnumerable<VariantMetadata>>(
+                        query, p => (p as ExtendedVariantProduct).Metadatas);
+                    query = this.IncludeMetadata<BaseProduct, IEnumerable<StandardProductMetadata>>(
+                        query, p => (p as ExtendedStandardProduct).Metadatas);
+                    // Only a ReferenceProduct that is online is returned. A missing id, a product of
+                    // another type, or an offline product all give null rather than an exception.
+                    return query.OfType<ReferenceProduct>().FirstOrDefault(rp => rp.ProductId == productId && rp.IsOnline);
+                },
                 "Product",
                 new ValueKey("ProductId", productId));
         }
@@ -425,14 +498,23 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>IEnumerable of ProductLink</returns>
         public IEnumerable<ProductLink> GetLinkedProducts(Guid productId)
         {
-            // Single throws if the id does not match exactly one standard product. Cross-sell and
-            // up-sell both filter this one cached list.
+            // Cross-sell and up-sell both filter this one cached list. Both the reference and the
+            // variable shapes are included so either kind of linked product arrives with its brand,
+            // attribute files, attributes and lowest-quantity price in this one call.
             return GetOrAdd(
-                () => _catalogServiceClient.Product
-                    .OfType<StandardProduct>()
-                    .Where(p => p.ProductId == productId)
-                    .Select(p => p.LinkedProducts)
-                    .Single(),
+                () => _catalogServiceClient
+                    .ProductLinks
+                    .Include(pl => pl.LinkedProduct.Brand)
+                    .Include(pl => (pl.LinkedProduct as ReferenceProduct).AttributeValues.Select(av => av.Files))
+                    .Include(pl => (pl.LinkedProduct as ReferenceProduct).AttributeValues.Select(av => av.Attribute))
+                    .Include(pl => (pl.LinkedProduct as ReferenceProduct).PriceWithLowerQuantity)
+                    .Include(pl => (pl.LinkedProduct as VariableProduct).DefaultVariantProduct.Brand)
+                    .Include(pl => (pl.LinkedProduct as VariableProduct).DefaultVariantProduct.AttributeValues.Select(av => av.Files))
+                    .Include(pl => (pl.LinkedProduct as VariableProduct).DefaultVariantProduct.AttributeValues.Select(av => av.Attribute))
+                    .Include(pl => (pl.LinkedProduct as VariableProduct).DefaultVariantProduct.PriceWithLowerQuantity)
+                    .Where(cspl => cspl.ProductId == productId && cspl.LinkedProduct.IsOnline)
+                    .OrderBy(cspl => cspl.Order)
+                    .ToList(),
                 "LinkedProducts",
                 new ValueKey("Product", productId));
         }
@@ -445,17 +527,38 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public Dictionary<Guid, string> GetProductNames(IEnumerable<Guid> productIds)
         {
             // The cache key joins the ids as given, so the same set in another order or with
-            // duplicates is cached separately. A product with no "Title" metadata fails on
-            // FirstOrDefault(...).Value if evaluated locally.
+            // duplicates is cached separately.
             return GetOrAdd(
-                () => _catalogServiceClient.Product
-                    .Where(GetProductIdsCondition(productIds))
-                    .Select(p => new
+                () =>
+                {
+                    // An empty id list returns an empty dictionary without querying, since no condition
+                    // would be built.
+                    if (productIds.Any())
                     {
-                        ProductId = p.ProductId,
-                        ProductName = (string)((StandardProduct)p).Metadata.FirstOrDefault(pm => (string)pm.Field == "Title").Value
-                    })
-                    .ToDictionary(p => p.ProductId, p => p.ProductName),
+                        var condition = GetProductIdsCondition(productIds);
+
+                        // Ids the catalog does not return are absent from the dictionary; a duplicate
+                        // product id would make ToDictionary throw.
+                        var query = _catalogServiceClient
+                            .Products
+                            .Where(condition)
+                            .Select(p => new 
+                            {
+                                ProductId = p.ProductId,
+                                BaseProduct = p is VariantProduct ? (p as VariantProduct).VariableProduct : p,
+                                CodeOrSKU = p is VariableProduct ? (p as VariableProduct).Code : (p as ReferenceProduct).SKU
+                            });
+
+                        // A variant takes its name from its variable product, so variants of one product
+                        // share a display name; when that name is null or empty the code or SKU is used,
+                        // which may itself be null.
+                        return query.ToDictionary(o => o.ProductId, o => string.IsNullOrEmpty(o.BaseProduct.Name) ? o.CodeOrSKU : o.BaseProduct.Name);
+                    }
+                    else
+                    {
+                        return new Dictionary<Guid, string>();
+                    }
+                },
                 "ProductNames",
                 new ValueKey("ProductIds", string.Join("|", productIds)));
         }
@@ -467,19 +570,29 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>Category names</returns>
         public Dictionary<Guid, string> GetCategoryNames(IEnumerable<Guid> productIds)
         {
-            // ToDictionary throws when a product belongs to more than one catalog entry, because
-            // the product id would be added twice.
+            // An empty input returns an empty dictionary without querying the service. A variant takes
+            // its category from its variable product, and a product without categories maps to null.
             return GetOrAdd(
-                () => _catalogServiceClient.Product
-                    .Where(GetProductIdsCondition(productIds))
-                    .OfType<StandardProduct>()
-                    .Select(p => p.Catalogs.Select(c => new
-                    {
-                        ProductId = p.ProductId,
-                        CategoryName = c.Category.Metadata.FirstOrDefault(cm => (string)cm.Field == "Title").Value
-                    }))
-                    .SelectMany(c => c)
-                    .ToDictionary(p => p.ProductId, p => (string)p.CategoryName),
+                () =>
+                    // Tous les produits, même ceux non associés à des catégories, sont retournés par la requête.
+                    productIds.Any() ?
+                        this._catalogServiceClient.Products
+                            .Where(this.GetProductIdsCondition(productIds))
+                            .Select(p => new
+                            {
+                                ProductId = p.ProductId,
+                                BaseProduct = p is VariantProduct ? ((VariantProduct)p).VariableProduct : p
+                            })
+                            .Select(o => new
+                            {
+                                ProductId = o.ProductId,
+                                CategoryName = o.BaseProduct.ProductCategories
+                                                .Select(pc => pc.Category)
+                                                .Select(c => (String.IsNullOrEmpty(c.Name)) ? c.Code : c.Name)
+                                                .FirstOrDefault()
+                            })
+                            .ToDictionary(o => o.ProductId, o => o.CategoryName) :
+                        new Dictionary<Guid, string>(),
                 "CategoryNames",
                 new ValueKey("ProductIds", string.Join("|", productIds)));
         }
@@ -492,10 +605,10 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public IEnumerable<Reinsurance_Block> GetReinsuranceBlocks(out bool noContentItems)
         {
             // The noContentItems flag tells callers whether the Reinsurance_Block type is missing,
-            // as distinct from it being present but empty.
+            // as distinct from it being present but empty. Status 0 selects the rows treated as
+            // active; the same filter applies to banners and password questions.
             return GetOrAddContentItems<Reinsurance_Block>(
-                () => _catalogServiceClient.Reinsurance_Block
-                    .CurrentCatalog().ToArray(),
+                () => _catalogServiceClient.Reinsurance_Block.Include(rb => rb.Image).Where(rb => rb.Status == 0).ToList(),
                 "ReinsuranceBlocks",
                 out noContentItems);
         }
@@ -508,8 +621,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public IEnumerable<Home_Banner> GetHomeBanners(out bool noContentItems)
         {
             return GetOrAddContentItems<Home_Banner>(
-                () => _catalogServiceClient.Home_Banner
-                    .CurrentCatalog().OrderBy(c => c.Position).ToArray(),
+                () => _catalogServiceClient.Home_Banner.Include(hb => hb.Image).Where(hb => hb.Status == 0).ToList(),
                 "HomeBanners",
                 out noContentItems);
         }
@@ -523,9 +635,13 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public IEnumerable<Category_Banner> GetCategoryBanners(Guid categoryId, out bool noContentItems)
         {
             // The category id is part of the cache key so each category keeps its own banner list.
+            // The image is loaded with each banner, and only banners with status Ok are returned.
             return GetOrAddContentItems<Category_Banner>(
-                () => _catalogServiceClient.Category_Banner
-                    .CurrentCatalog().Where(cb => cb.Category.CategoryId == categoryId).OrderBy(c => c.Position).ToArray(),
+                () => this._catalogServiceClient.Category_Banner
+                    .Include(cb => cb.Image)
+                    .OfType<CatalogCategoryCategory_Banner>()
+                    .Where(cb => cb.CatalogCategory_AssociationId == categoryId && cb.Status == StatusType.Ok)
+                    .ToList(),
                 "CategoryBanner",
                 out noContentItems,
                 new ValueKey("CategorydId", categoryId));
@@ -538,8 +654,9 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public IEnumerable<Password_Question> GetPasswordQuestions()
         {
             bool noContentItem;
+            // Questions are sorted by their text so the list is listed alphabetically.
             var questions = GetOrAddContentItems<Password_Question>(
-                () => _catalogServiceClient.Password_Question.ToArray(),
+                () => _catalogServiceClient.Password_Question.Where(pq => pq.Status == 0).OrderBy(pq => pq.Question).ToList(),
                 "Questions",
                 out noContentItem);
 
@@ -559,14 +676,11 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>StandardContent</returns>
         public StandardContent GetStandardContent(string code, out bool noContentItems)
         {
-            // FirstOrDefault returns null when no content has this code in the current catalog;
-            // the same null comes back when the content type is missing, so noContentItems is
-            // needed to tell them apart.
+            // FirstOrDefault returns null when no content with status Ok has this code; the same
+            // null comes back when the content type is missing, so noContentItems is needed to
+            // tell them apart.
             return GetOrAddContentItems(
-                () => _catalogServiceClient.Standard_Content.AsQueryable()
-                    .CurrentCatalog()
-                    .Where(sc => sc.Code == code)
-                    .FirstOrDefault(),
+                () => this._catalogServiceClient.StandardContents.FirstOrDefault(sc => sc.Code == code && sc.Status == StatusType.Ok),
                 "StandardContents",
                 out noContentItems,
                 new ValueKey("code", code));
@@ -579,10 +693,9 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>Currency</returns>
         public Currency GetCurrency(string code)
         {
-            // Single throws when the code matches no currency or several.
             return GetOrAdd(
                 () =>
-                    _catalogServiceClient.Currency.Where(c => c.Code == code).Single(),
+                    this._catalogServiceClient.Currencies.FirstOrDefault(c => c.Code == code),
                 "Currency",
                 new ValueKey("code", code));
         }
@@ -595,7 +708,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public Currency GetCurrency(int currencyId)
         {
             return GetOrAdd(
-                () => _catalogServiceClient.Currency.Where(c => c.CurrencyId == currencyId).Single(),
+                () => this._catalogServiceClient.Currencies.FirstOrDefault(c => c.CurrencyId == currencyId),
                 "Currency",
                 new ValueKey("currencyId", currencyId));
         }
@@ -607,10 +720,12 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>Currency Code</returns>
         public string GetCurrencyCode(int currencyId)
         {
-            // This cached entry wraps the cached GetCurrency call, so the lookup may be served
-            // from either cache entry.
+            // Returns null when no currency has this id.
             return GetOrAdd(
-                () => GetCurrency(currencyId).Code,
+                () => this._catalogServiceClient.Currencies
+                    .Where(c => c.CurrencyId == currencyId)
+                    .Select(c => c.Code)
+                    .FirstOrDefault(),
                 "CurrencyCode",
                 new ValueKey("currencyId", currencyId));
         }
@@ -625,25 +740,18 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             return GetOrAdd(
                 () =>
                 {
-                    Dictionary<Guid, int> productCategories = new Dictionary<Guid, int>();
-
-                    // The query starts from an id of Guid.Empty as a seed for Union, so an empty
-                    // input list still gives a valid query and an empty dictionary.
-                    var categoryQueryResult = _catalogServiceClient.Category.Where(c => c.CategoryId == Guid.Empty);
-                    foreach (var cid in categoryIds)
-                        categoryQueryResult = categoryQueryResult.Union(_catalogServiceClient.Category.Where(c => c.CategoryId == cid));
-
-                    var query = from c in categoryQueryResult
-                                select new
-                                {
-                                    CategoryId = c.CategoryId,
-                                    ProductsCount = c.Products.Count(cp => (string)cp.Product.Metadata.Where(pm => (string)pm.Field == "Visible").Single().Value == "True")
-                                };
-
-                    foreach (var result in query)
-                        productCategories.Add(result.CategoryId, result.ProductsCount);
-
-                    return productCategories;
+                    // Counts are fetched in one query and materialized once, so the per-id lookup below
+                    // runs in memory.
+                    var categoryProductsCounts = this._catalogServiceClient.Categories
+                            .Where(c => categoryIds.Contains(c.CategoryId))
+                            .Select(c => new
+                            {
+                                CategoryId = c.CategoryId,
+                                Count = c.CategoryProducts.Count()
+                            }).ToArray();
+                    // Every requested id gets an entry, and an id with no matching category maps to 0. A
+                    // duplicate id in the input makes ToDictionary throw.
+                    return categoryIds.ToDictionary(cid => cid, cid => categoryProductsCounts.Where(o => o.CategoryId == cid).Select(o => o.Count).FirstOrDefault());
                 },
                 "CategoryProductsCounts",
                 categoryIds.Select((cid, i) => new ValueKey(i.ToString(), cid)).ToArray());
@@ -656,27 +764,75 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>PriceBounds</returns>
         public PriceBounds GetPriceBounds(Guid productId)
         {
-            // Prices of all bundled standard products are grouped by sale product and folded into
-            // one PriceBounds, with Min and Max taken from the prices cast to int. Single throws
-            // unless the id matches exactly one bundle.
             return GetOrAdd(
-                () => _catalogServiceClient.Product
-                    .OfType<Bundle>()
-                    .Where(p => p.ProductId == productId)
-                    .Select(b => b.Bundles
-                        .Select(bsp => bsp.SaleProduct)
-                        .ToList()
-                        .OfType<StandardProduct>()
-                        .Select(sp => sp.Skus)
-                        .SelectMany(sku => sku.Select(s => s.Prices))
-                        .SelectMany(p => p)
-                        .GroupBy(p => p.SaleProduct.ProductId)
-                        .Aggregate(
-                            new PriceBounds(),
-                            (pb, axis) => pb += new { Quantity = axis.Key, Min = axis.Min(g => (int)g.Price), Max = axis.Max(g => (int)g.Price) }))
-                    .Single(),
+                () =>
+                {
+                    // DefaultIfEmpty(0m) makes a variable product with no variants or no prices report
+                    // Min = Max = 0 rather than fail inside Min/Max. If no VariableProduct has this
+                    // productId, FirstOrDefault returns null and so does this method.
+                    var bounds = this._catalogServiceClient.Products.OfType<VariableProduct>()
+                        .Where(v => v.ProductId == productId)
+                        .Select(v => v.VariantProducts.SelectMany(vp => vp.Prices).Select(p => p.SalePriceIncludingDiscount).DefaultIfEmpty(0m))
+                        .Select(p => new { Min = p.Min(), Max = p.Max() })
+                        .FirstOrDefault();
+                    if (bounds == null)
+                        return null;
+                    return new PriceBounds {
+                                Min = bounds.Min,
+                                Max = bounds.Max};
+                },
                 "PriceBounds",
                 new ValueKey("productId", productId));
+        }
+
+        /// <inheritdoc/>
+        public IEnumerable<BaseProduct> GetProducts(IEnumerable<Guid> productIds)
+        {
+            // Eager-load related data in one request; "as" casts pick navigation paths for each
+            // product subtype. A variant gets its parent's brand and attribute values, but no
+            // parent price is included.
+            var productsQueryable = _catalogServiceClient.Products.Include(p => p.Brand).Include(p => p.AttributeValues.Select(av => av.Files)).Include(p => p.AttributeValues.Select(av => av.Attribute)).
+                Include(p => ((p as ReferenceProduct).PriceWithLowerQuantity)).
+                Include(p => ((p as VariableProduct).DefaultVariantProduct.Brand)).Include(p => ((p as VariableProduct).DefaultVariantProduct.AttributeValues.Select(av => av.Files))).Include(p => ((p as VariableProduct).DefaultVariantProduct.AttributeValues.Select(av => av.Attribute))).
+                Include(p => ((p as VariableProduct).DefaultVariantProduct.PriceWithLowerQuantity)).
+                Include(p => ((p as VariantProduct).VariableProduct.Brand)).Include(p => ((p as VariantProduct).VariableProduct.AttributeValues.Select(av => av.Files))).Include(p => ((p as VariantProduct).VariableProduct.AttributeValues.Select(av => av.Attribute)));
+
+            // ToArray runs the query once. An empty id set yields an empty array, and duplicate
+            // ids still return each product once.
+            return productsQueryable.Where(p => productIds.Contains(p.ProductId)).ToArray();
+        }
+
+        /// <inheritdoc />
+        public IEnumerable<Category> GetCategories(IEnumerable<Guid> categoryIds)
+        {
+            // Join emits one category per matching id, so duplicate ids give duplicate categories.
+            // Offline categories are dropped after the join.
+            return
+                GetCatalogs()
+                    .SelectMany(c => c.Categories)
+                    .Join(
+                        categoryIds,
+                        c => c.CategoryId,
+                        cid => cid,
+                        (c, cid) => c).Where(c => c.IsOnline)
+                    .ToArray();
+
+        }
+        
+        /// <inheritdoc />
+        public IEnumerable<Catalog> GetCatalogs(IEnumerable<Guid> catalogIds)
+        {
+            // Duplicate ids give duplicate catalogs, and no online filter applies here.
+            return
+                GetCatalogs()
+                    .Join(catalogIds,
+                          c => c.CatalogId,
+                          cid => cid, (c, cid) => c)
+                    .ToArray();
+        }
+
+        private class NoContentItemResult
+        {
         }
     }
 }
