@@ -40,7 +40,6 @@ namespace Melreza.WebStore.Client
         protected virtual ICatalogServiceClientBase CreateCatalogServiceClient(Lazy<IStoreServiceClient> storeServiceClient, ICatalogContext catalogContext) => null;
     }
     public interface ICatalogServiceClientBase { }
-    public class EnhancedCatalogServiceClient : ICatalogServiceClientBase /* and ICatalogServiceClient */ { public EnhancedCatalogServiceClient(Lazy<IStoreServiceClient> storeServiceClient, ICatalogContext catalogContext) { } }
     public interface ICatalogContext { int? CountryId { get; } Guid? RegionId { get; } string ZipCode { get; } int? CurrencyId { get; } int? CultureId { get; } }
 
     // ---- DI abstraction (implemented by Yosemite NinjectDependencyResolver) ----
