@@ -1,5 +1,3 @@
-using System;
-
 namespace Melreza.WebStore.Client
 {
 	/// <summary>
