@@ -3,19 +3,21 @@ using System.Runtime.Caching;
 using System.Web;
 using Melreza.WebStore.Client;
 using Melreza.WebStore.Yosemite.Web.Runtime.Cache;
+using Melreza.WebStore.Yosemite.Web.Runtime.Logger;
 using Melreza.WebStore.Yosemite.Web.Runtime.Managers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Notifiers;
 using Melreza.WebStore.Yosemite.Web.Runtime.UserContext;
 
 namespace Melreza.WebStore.Tests
 {
-    /// <summary>The store side of a request as the site joins it: store client, caches, store and user context managers.</summary>
+    /// <summary>The store side of a request as the site joins it: store client, caches, store, user context and catalog managers.</summary>
     public class TestStore
     {
         public IStoreServiceClient StoreClient { get; private set; }
         public ObjectCacheManager Cache { get; private set; }
         public StoreContextManager StoreContextManager { get; private set; }
         public UserContextManager UserContextManager { get; private set; }
+        public CatalogManager CatalogManager { get; private set; }
 
         public static TestStore New(string[] cacheProfiles = null)
         {
@@ -29,7 +31,9 @@ namespace Melreza.WebStore.Tests
             store.StoreContextManager = new StoreContextManager(store.StoreClient, store.Cache);
             var userContext = new SessionUserContext(new HttpContextWrapper(http));
             store.UserContextManager = new UserContextManager(configuration, userContext, new RequestCacheManager(configuration, userContextManager), store.StoreContextManager,
-                new Lazy<ICatalogManager>(() => null), new Lazy<IBasketManager>(() => null), http, new Notifier(userContext));
+                new Lazy<ICatalogManager>(() => store.CatalogManager), new Lazy<IBasketManager>(() => null), http, new Notifier(userContext));
+            store.CatalogManager = new CatalogManager(configuration, store.UserContextManager, store.Cache,
+                new EnhancedCatalogServiceClient(new Lazy<IStoreServiceClient>(() => store.StoreClient), store.UserContextManager), new TraceLogger());
             return store;
         }
     }
