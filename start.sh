@@ -34,10 +34,19 @@ dotnet build WebStore.slnx -nologo -v q
 
 rm -rf "$run" && mkdir -p "$run/tmp"
 export MONO_IOMAP=all
+# Waits until the last started process listens on the given port; fails with its log if it ends first.
+listening() {
+    until (echo > "/dev/tcp/127.0.0.1/$1") 2>/dev/null; do
+        kill -0 "${pids[-1]}" 2>/dev/null || { tail -n 20 "$2"; echo "start.sh: nothing listens on port $1" >&2; exit 1; }
+        sleep 0.5
+    done
+}
 if [ -f stubs/Services/Services.csproj ]; then
     mono stubs/Services/bin/Debug/net48/StandInServices.exe 8731 > "$run/services.log" 2>&1 & pids+=($!)
+    listening 8731 "$run/services.log"
 fi
 fastcgi-mono-server4 /applications=/:"$web" /socket=tcp:127.0.0.1:$FASTCGI_PORT > "$run/fastcgi.log" 2>&1 & pids+=($!)
+listening $FASTCGI_PORT "$run/fastcgi.log"
 cat > "$run/nginx.conf" <<EOF
 daemon off;
 user $(id -un) $(id -gn);
@@ -67,12 +76,8 @@ http {
 EOF
 nginx -e "$run/nginx-error.log" -c "$run/nginx.conf" & pids+=($!)
 
-# Waits for the FastCGI server to listen; the first request then starts the application (and compiles its views), which
-# takes a while under Mono.
-for i in $(seq 120); do
-    (echo > /dev/tcp/127.0.0.1/$FASTCGI_PORT) 2>/dev/null && break
-    sleep 0.5
-done
+listening $PORT "$run/nginx-error.log"
+# The first request starts the application (and compiles its views), which takes a while under Mono.
 curl -s -o /dev/null -m 300 "http://127.0.0.1:$PORT/" || true
 echo "The store is at http://127.0.0.1:$PORT/"
 if [ $# -gt 0 ]; then
