@@ -76,9 +76,26 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Ninject
             Bind<IScriptBundleProvider>().To<BaseScriptBundleProvider>().InSingletonScope();
         }
 
+        /// <summary>
+        /// The value is resolved for the request that built the Lazy, also when it is first read on another thread (the
+        /// product list builds its filter models in parallel), so that it is that request's instance.
+        /// </summary>
         private static Lazy<T> CreateLazy<T>(IKernel kernel)
         {
-            return new Lazy<T>(() => kernel.Get<T>());
+            var httpContext = HttpContext.Current;
+            return new Lazy<T>(() =>
+            {
+                var current = HttpContext.Current;
+                HttpContext.Current = httpContext;
+                try
+                {
+                    return kernel.Get<T>();
+                }
+                finally
+                {
+                    HttpContext.Current = current;
+                }
+            });
         }
 
         /// <summary>
