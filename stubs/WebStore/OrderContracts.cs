@@ -1,18 +1,14 @@
-/* SKELETON - to be replaced by the working replacement. */
+/* Stands in for the store server's data contracts of baskets, orders and customer addresses
+   (Melreza.WebStore.Services.Contract.Data.Customer and .Data.Store), written from their callers. */
 using System;
 using System.Collections.Generic;
 namespace Melreza.WebStore.Services.Contract.Data.Customer
 {
-    public class Address   // customer-profile address (WebStoreProfile.Addresses)
+    public class Address : Melreza.WebStore.Services.Contract.Data.Store.Address   // customer-profile address (WebStoreProfile.Addresses)
     {
-        public Guid AddressId { get; set; } public string Name { get; set; }
-        public string FirstName { get; set; } public string MiddleName { get; set; } public string LastName { get; set; } public string Company { get; set; }
-        public string Line1 { get; set; } public string Line2 { get; set; } public string Line3 { get; set; }
-        public string ZipCode { get; set; } public string City { get; set; } public int CountryId { get; set; } public Guid? RegionId { get; set; }
+        public Guid AddressId { get; set; }
         public string CountryName { get; set; } public string RegionName { get; set; }
-        public string DigiCode { get; set; } public string Floor { get; set; } public string Email { get; set; }
-        public string PhoneNumber { get; set; } public string MobileNumber { get; set; } public string FaxNumber { get; set; }
-        public List<Melreza.WebStore.Services.Contract.Data.Store.AdditionalDataItem> AdditionalData { get; set; } // .Get<T>("gender") / .Update("gender", v)
+        public List<Melreza.WebStore.Services.Contract.Data.Store.AdditionalDataItem> AdditionalData { get; set; } = new List<Melreza.WebStore.Services.Contract.Data.Store.AdditionalDataItem>(); // .Get<T>("gender") / .Update("gender", v)
     }
 }
 namespace Melreza.WebStore.Services.Contract.Data.Store
@@ -26,7 +22,7 @@ namespace Melreza.WebStore.Services.Contract.Data.Store
         public string PhoneNumber { get; set; } public string MobileNumber { get; set; } public string FaxNumber { get; set; }
     }
     public class AdditionalDataItem { public string Code { get; set; } public object Value { get; set; } }
-    public class Basket   // probably shares an "OrderHeader" base with Order (cf. OrderHeaderControllerBase)
+    public abstract class OrderHeader   // what a basket and an order share (cf. OrderHeaderControllerBase.GetModel)
     {
         public IEnumerable<OrderSubset> OrderSubsets { get; set; }
         public decimal OrderTotalIncludingDiscount { get; set; }
@@ -34,15 +30,16 @@ namespace Melreza.WebStore.Services.Contract.Data.Store
         public decimal LineItemsTaxesConsideringUnitDiscount { get; set; }
         public decimal ShippingTaxesConsideringShippingDiscount { get; set; }
     }
-    public class Order
+    public class Basket : OrderHeader { }
+    public class Order : OrderHeader
     {
+        public Guid OrderId { get; set; }
         public int OrderNumber { get; set; } public OrderStatus Status { get; set; } public DateTimeOffset CreationDate { get; set; }
         public int CultureId { get; set; } public int CurrencyId { get; set; }
         public Guid CustomerId { get; set; }              // passed to Membership.GetUser(object providerUserKey)
         public bool IsAnonymousUser { get; set; }
         public OrderAddress BillingAddress { get; set; } public OrderAddress ShippingAddress { get; set; }
-        public IEnumerable<OrderSubset> OrderSubsets { get; set; }
-        public decimal OrderTaxes { get; set; } public decimal OrderTotalIncludingDiscount { get; set; } public decimal OrderTotalIncludingTotalDiscountAndTaxes { get; set; }
+        public decimal OrderTaxes { get; set; }
         public decimal ShippingTotalIncludingDiscount { get; set; } public decimal ShippingTotalIncludingDiscountAndTaxes { get; set; }
     }
     public class OrderList { public IEnumerable<Order> Orders { get; set; } }
@@ -102,10 +99,10 @@ namespace Melreza.WebStore.Services.Contract.Data.Store
     public class SaveAsOrderProductsUnavailableErrorResult : SaveAsOrderErrorResult { public IEnumerable<UnavailableProductInfo> UnavailableProducts { get; set; } }
     public enum SaveAsOrderError { AddressMissingError, BasketNotFoundError, EmptyBasketError, InconsistentBasketError, InvalidHashError, ProductNotFoundError, ShippingRateValueMissingError, ProductsUnavailableError }
     public class UnavailableProductInfo { public Guid ProductId { get; set; } public Guid OrderSubsetId { get; set; } public int AvailableQuantity { get; set; } }
-    public enum OrderStatus { New, Saved, Waiting, ProcessingPayment, Paid, Prepared, Shipped, PartiallyShipped, Aborted, Canceled, Approved, Rejected, FurtherInquiryRequired, InProcess, OnHold, PaymentDue, ReceivedInvalidData, Transmitted }
+    public enum OrderStatus { New, Approved, Canceled, FurtherInquiryRequired, InProcess, OnHold, PartiallyShipped, PaymentDue, ReceivedInvalidData, Rejected, Shipped, Transmitted }   // the set of OrderExtensions.GetStatus and its resources
     public enum OrderSortExpression { CreationDate }
     public enum OrderSortDirection { Asc, Desc }
-    public class Payment { }          // no member used
-    public enum PaymentStatus { }     // no member used
+    public class Payment { public Guid PaymentId { get; set; } public PaymentStatus Status { get; set; } }   // no member used by the site; the server keeps these
+    public enum PaymentStatus { Pending, Approved, Rejected }
 }
 

@@ -532,8 +532,8 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 		[Authorize, HttpGet]
 		public ActionResult Orders()
 		{
-			var proccessesStatuses = new[] { OrderStatus.Saved, default(OrderStatus), OrderStatus.Waiting, OrderStatus.Paid, OrderStatus.Prepared, OrderStatus.Shipped };
-			var previousStatuses = new[] { OrderStatus.Aborted, OrderStatus.Canceled, OrderStatus.ProcessingPayment };
+			var proccessesStatuses = new[] { default(OrderStatus), OrderStatus.PaymentDue, OrderStatus.OnHold, OrderStatus.FurtherInquiryRequired, OrderStatus.ReceivedInvalidData, OrderStatus.Approved, OrderStatus.InProcess, OrderStatus.Transmitted, OrderStatus.PartiallyShipped, OrderStatus.Shipped };
+			var previousStatuses = new[] { OrderStatus.Rejected, OrderStatus.Canceled };
 
 			var orders = _orderManager.GetOrders(int.MaxValue, 0);
 

@@ -7,6 +7,7 @@ using Melreza.WebStore.Yosemite.Web.Resources.Runtime.Managers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Configuration;
 using Melreza.WebStore.Yosemite.Web.Runtime.Notifier;
 using Melreza.WebStore.Client;
+using BasketManagerResource = Melreza.WebStore.Yosemite.Web.Resources.Runtime.Managers.BasketManager;
 
 namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 {

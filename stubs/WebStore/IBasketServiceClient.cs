@@ -1,13 +1,16 @@
-/* SKELETON - to be replaced by the working replacement. */
+/* Stands in for the store server's basket service contract in its client library (Melreza.WebStore.Client),
+   with the operations BasketManager calls. */
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Linq.Expressions;
 using Melreza.WebStore.Services.Contract.Data.Store;
 using Location = Melreza.WebStore.Services.Contract.Parameters.Store.Location;
 
 namespace Melreza.WebStore.Client
 {
+    /// <summary>
+    /// The baskets of the store, by user name (login or anonymous id) and basket name. Every change answers one result
+    /// per product of the basket.
+    /// </summary>
     public interface IBasketServiceClient
     {
         Basket GetBasket(string username, string basketName);
@@ -25,31 +28,4 @@ namespace Melreza.WebStore.Client
         string GetBasketHash(string username, string basketName);
         SaveAsOrderResult SaveAsOrder(string username, string basketName, string basketHash, string userHostName, string channel);
     }
-    public interface IOrderServiceClient
-    {
-        OrderList GetOrders(string username, OrderSortExpression sortExpression, OrderSortDirection sortDirection, int limit, int page, bool flag1, bool flag2);
-        Order GetOrder(string username, Guid orderId);
-        Order GetOrder(string username, int orderNumber);
-        void UpdateOrderStatus(Guid orderId, OrderStatus status);
-        void AddPayment(Guid orderId, Payment payment);
-        void UpdatePaymentStatus(Guid paymentId, PaymentStatus status);
-        void UpdateOrderAdditionalData(Guid orderId, List<AdditionalDataItem> additionalData);
-    }
-
 }
-namespace Melreza.WebStore.Client.Web.Security
-{
-    public class WebStoreMembershipUser : System.Web.Security.MembershipUser { public Melreza.WebStore.Client.Web.Profile.WebStoreProfile Profile { get; } }
-}
-namespace Melreza.WebStore.Client.Web.Profile
-{
-    public class WebStoreProfile : System.Web.Profile.ProfileBase   // base of src YosemiteProfile
-    {
-        public string FirstName { get; set; }
-        public string LastName { get; set; }
-        public string MiddleName { get; set; }
-        public IList<Melreza.WebStore.Services.Contract.Data.Customer.Address> Addresses { get; }  // FirstOrDefault/Add/Remove
-    }
-}
-
-namespace Melreza.WebStore.Client.Melreza_WebStore_Extensions_Newsletter { public enum UpdatingStatus { OK, Error } }

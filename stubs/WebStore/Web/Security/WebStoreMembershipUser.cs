@@ -1,0 +1,38 @@
+/* Stands in for the store server client library's membership user (Melreza.WebStore.Client.Web.Security.WebStoreMembershipUser):
+   a customer account with its profile. */
+using System;
+using System.Web.Configuration;
+using System.Web.Security;
+using Melreza.WebStore.Client.Web.Profile;
+
+namespace Melreza.WebStore.Client.Web.Security
+{
+    public class WebStoreMembershipUser : MembershipUser
+    {
+        private WebStoreProfile _profile;
+
+        public WebStoreMembershipUser(string providerName, string name, Guid providerUserKey, string email, string passwordQuestion, string comment, bool isApproved, bool isLockedOut,
+            DateTime creationDate, DateTime lastLoginDate, DateTime lastActivityDate, DateTime lastPasswordChangedDate, DateTime lastLockoutDate)
+            : base(providerName, name, providerUserKey, email, passwordQuestion, comment, isApproved, isLockedOut, creationDate, lastLoginDate, lastActivityDate, lastPasswordChangedDate, lastLockoutDate)
+        {
+        }
+
+        /// <summary>
+        /// The profile of the customer, of the type named by the profile section's inherits attribute (an
+        /// assembly-qualified name), else a <see cref="WebStoreProfile"/>.
+        /// </summary>
+        public WebStoreProfile Profile
+        {
+            get
+            {
+                if (_profile == null)
+                {
+                    var inherits = ((ProfileSection)WebConfigurationManager.GetSection("system.web/profile")).Inherits;
+                    _profile = (WebStoreProfile)Activator.CreateInstance(string.IsNullOrEmpty(inherits) ? typeof(WebStoreProfile) : Type.GetType(inherits, true));
+                    _profile.Initialize(UserName, true);
+                }
+                return _profile;
+            }
+        }
+    }
+}
