@@ -1,7 +1,7 @@
 /* Stands in for the store server client library's membership user (Melreza.WebStore.Client.Web.Security.WebStoreMembershipUser):
    a customer account with its profile. */
 using System;
-using System.Web.Configuration;
+using System.Web.Profile;
 using System.Web.Security;
 using Melreza.WebStore.Client.Web.Profile;
 
@@ -18,21 +18,11 @@ namespace Melreza.WebStore.Client.Web.Security
         }
 
         /// <summary>
-        /// The profile of the customer, of the type named by the profile section's inherits attribute (an
-        /// assembly-qualified name), else a <see cref="WebStoreProfile"/>.
+        /// The profile of the customer, of the type the site's profile section inherits from.
         /// </summary>
         public WebStoreProfile Profile
         {
-            get
-            {
-                if (_profile == null)
-                {
-                    var inherits = ((ProfileSection)WebConfigurationManager.GetSection("system.web/profile")).Inherits;
-                    _profile = (WebStoreProfile)Activator.CreateInstance(string.IsNullOrEmpty(inherits) ? typeof(WebStoreProfile) : Type.GetType(inherits, true));
-                    _profile.Initialize(UserName, true);
-                }
-                return _profile;
-            }
+            get { return _profile ?? (_profile = (WebStoreProfile)ProfileBase.Create(UserName, true)); }
         }
     }
 }
