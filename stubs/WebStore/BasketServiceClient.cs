@@ -165,17 +165,17 @@ namespace Melreza.WebStore.Client
                     return new Dictionary<Guid, IEnumerable<ShippingRateValue>>();
                 }
 
-                var carriers = CatalogClient(basket).Carriers.ToList();
+                var carriers = Load(basket).Carriers;
                 var values = ShippingRates(basket).Select(r =>
                 {
-                    var logo = carriers.Where(c => c.Code == r.CarrierCode).Select(c => c.File).FirstOrDefault() ?? new File();
+                    var logo = carriers[r.CarrierCode].File ?? new File();
                     string description;
                     return new ShippingRateValue
                     {
                         ShippingRateCode = r.Code,
                         ShippingRateDescription = r.Descriptions.TryGetValue(cultureId, out description) ? description : r.Descriptions.Values.FirstOrDefault(),
                         CarrierCode = r.CarrierCode,
-                        CarrierName = r.CarrierName,
+                        CarrierName = carriers[r.CarrierCode].Name,
                         LogoUrl = logo.Path,
                         LogoTitle = logo.Title,
                         LogoAlternateText = logo.AlternateText,
@@ -428,7 +428,8 @@ namespace Melreza.WebStore.Client
         }
 
         /// <summary>
-        /// The products, prices and stock of the basket's products, for the basket's culture, currency and location.
+        /// The products, prices and stock of the basket's products, and the carriers, for the basket's culture, currency
+        /// and location.
         /// </summary>
         private Pricing Load(StoredBasket basket)
         {
@@ -438,7 +439,8 @@ namespace Melreza.WebStore.Client
             {
                 Products = catalog.Products.OfType<ReferenceProduct>().Where(p => ids.Contains(p.ProductId) && p.IsOnline).ToList().ToDictionary(p => p.ProductId),
                 Prices = catalog.Prices.Where(p => ids.Contains(p.ProductId) && p.CurrencyId == basket.CurrencyId).ToList(),
-                Stocks = ids.Any() ? _storeServiceClient.GetInventory(ids, basket.Location).ToDictionary(s => s.ProductId) : new Dictionary<Guid, Stock>()
+                Stocks = ids.Any() ? _storeServiceClient.GetInventory(ids, basket.Location).ToDictionary(s => s.ProductId) : new Dictionary<Guid, Stock>(),
+                Carriers = catalog.Carriers.ToList().ToDictionary(c => c.Code)
             };
         }
 
@@ -461,7 +463,7 @@ namespace Melreza.WebStore.Client
                 ShippingRateCode = rate == null ? null : rate.Code,
                 ShippingRateDescription = rate != null && rate.Descriptions.TryGetValue(basket.CultureId, out description) ? description : null,
                 CarrierCode = rate == null ? null : rate.CarrierCode,
-                CarrierName = rate == null ? null : rate.CarrierName,
+                CarrierName = rate == null ? null : pricing.Carriers[rate.CarrierCode].Name,
                 ShippingRateValueIncludingDiscount = shipping.Item1,
                 ShippingRateValueIncludingDiscountAndTaxes = shipping.Item2,
                 OrderSubsetTotalIncludingDiscount = lineItems.Sum(li => li.TotalIncludingDiscount) + shipping.Item1,
@@ -571,6 +573,7 @@ namespace Melreza.WebStore.Client
             public Dictionary<Guid, ReferenceProduct> Products;
             public List<Price> Prices;
             public Dictionary<Guid, Stock> Stocks;
+            public Dictionary<string, Carrier> Carriers;
 
             /// <summary>
             /// The price of the highest quantity step reached, else of the lowest step.

@@ -7,7 +7,6 @@ using Melreza.WebStore.Client;
 using Melreza.WebStore.Client.Server;
 using Melreza.WebStore.Services.Contract.Data.Store;
 using Melreza.WebStore.Yosemite.Web.Runtime.Cache;
-using Melreza.WebStore.Yosemite.Web.Runtime.Logger;
 using Melreza.WebStore.Yosemite.Web.Runtime.Managers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Notifier;
 using Melreza.WebStore.Yosemite.Web.Runtime.Notifiers;
@@ -50,11 +49,10 @@ namespace Melreza.WebStore.Tests
             var configuration = TestConfig.Yosemite();
             var notifier = new Notifier(new SessionUserContext(new HttpContextWrapper(http)));
             var userContextManager = new Lazy<IUserContextManager>(() => store.UserContextManager);
-            var catalogClient = new EnhancedCatalogServiceClient(new Lazy<IStoreServiceClient>(() => store.StoreClient), store.UserContextManager);
-            var catalogManager = new CatalogManager(configuration, store.UserContextManager, store.Cache, catalogClient, new TraceLogger());
+            store.BasketManager = new BasketManager(configuration, notifier, store.UserContextManager, new BasketServiceClient(store.StoreClient), store.CatalogManager, http);
             return new Shopper
             {
-                Basket = new BasketManager(configuration, notifier, store.UserContextManager, new BasketServiceClient(store.StoreClient), catalogManager, http),
+                Basket = (BasketManager)store.BasketManager,
                 Orders = new OrderManager(new RequestCacheManager(configuration, userContextManager), store.UserContextManager, new OrderServiceClient()),
                 Notifier = notifier,
                 UserContext = store.UserContextManager
@@ -121,6 +119,15 @@ namespace Melreza.WebStore.Tests
             var basket = Request("ship@example.com").Basket.Basket;
             Assert.Equal("EXPRESS-US", basket.OrderSubsets.Single().ShippingRateCode);
             Assert.Equal(199.00m + 14.90m, basket.OrderTotalIncludingDiscount);
+        }
+
+        [Fact]
+        public void TheBasketIsRepricedInTheCurrencyChosen()
+        {
+            var shopper = Request("currency@example.com");
+            shopper.Basket.AddProduct(Tent, 1);
+            shopper.UserContext.SetCurrency(2);
+            Assert.Equal(189.00m, shopper.Line(Tent).UnitPriceIncludingUnitDiscount);
         }
 
         [Fact]

@@ -18,6 +18,7 @@ namespace Melreza.WebStore.Tests
         public StoreContextManager StoreContextManager { get; private set; }
         public UserContextManager UserContextManager { get; private set; }
         public CatalogManager CatalogManager { get; private set; }
+        public IBasketManager BasketManager { get; set; }
 
         public static TestStore New(string[] cacheProfiles = null)
         {
@@ -31,7 +32,7 @@ namespace Melreza.WebStore.Tests
             store.StoreContextManager = new StoreContextManager(store.StoreClient, store.Cache);
             var userContext = new SessionUserContext(new HttpContextWrapper(http));
             store.UserContextManager = new UserContextManager(configuration, userContext, new RequestCacheManager(configuration, userContextManager), store.StoreContextManager,
-                new Lazy<ICatalogManager>(() => store.CatalogManager), new Lazy<IBasketManager>(() => null), http, new Notifier(userContext));
+                new Lazy<ICatalogManager>(() => store.CatalogManager), new Lazy<IBasketManager>(() => store.BasketManager), http, new Notifier(userContext));
             store.CatalogManager = new CatalogManager(configuration, store.UserContextManager, store.Cache,
                 new EnhancedCatalogServiceClient(new Lazy<IStoreServiceClient>(() => store.StoreClient), store.UserContextManager), new TraceLogger());
             return store;

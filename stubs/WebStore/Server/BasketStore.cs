@@ -1,5 +1,6 @@
 /* Stands in for the store server's basket storage and its shipping and promotion settings: the baskets live in memory
-   while the site runs; the carriers' rates and the promo codes of the sample store are read from Basket.xml. */
+   while the site runs; the shipping rates of the catalog's carriers and the promo codes of the sample store are read
+   from Basket.xml. */
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -33,7 +34,6 @@ namespace Melreza.WebStore.Client.Server
             {
                 Code = (string)r.Attribute("code"),
                 CarrierCode = (string)c.Attribute("code"),
-                CarrierName = (string)c.Attribute("name"),
                 CountryId = (int)r.Attribute("country"),
                 Descriptions = r.Elements("description").ToDictionary(d => (int)d.Attribute("culture"), d => d.Value),
                 Prices = r.Elements("price").ToDictionary(p => (int)p.Attribute("currency"), p => Tuple.Create(Decimal(p, "value"), Decimal(p, "taxIncluded")))
@@ -105,7 +105,6 @@ namespace Melreza.WebStore.Client.Server
     {
         public string Code;
         public string CarrierCode;
-        public string CarrierName;
         public int CountryId;
         public Dictionary<int, string> Descriptions;
 
