@@ -85,6 +85,8 @@ namespace Melreza.WebStore.Tests
             shopper.Basket.UpdateQuantity(shopper.Subset, Tent, 20);
             Assert.Equal(12, shopper.Line(Tent).Quantity);
             Assert.Equal(NotificationType.Warning, shopper.Notifier.Notifications.Last().Type);
+            Assert.False(shopper.Basket.AddProduct(Tent, 0));
+            Assert.Equal(12, shopper.Line(Tent).Quantity);
 
             shopper.Basket.Remove(shopper.Subset, Tent);
             Assert.Empty(shopper.Basket.Basket.OrderSubsets);
