@@ -59,7 +59,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
         private IEnumerable<IndexViewModel.ProductViewModel> GetProducts()
         {
             // Without a current catalog the home page shows no featured products.
-            Catalog catalog = _catalogManager.GetCatalogs().FirstOrDefault(c => c.CatalogId == _userContextManager.CatalogId);
+            Melreza.WebStore.Client.Catalog catalog = _catalogManager.GetCatalogs().FirstOrDefault(c => c.CatalogId == _userContextManager.CatalogId);
             if (catalog != null)
             {
                 return _catalogManager.GetHomeProducts()
@@ -103,9 +103,9 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
             // and the page renders in the current catalog.
             if (!string.IsNullOrEmpty(catalogCode))
             {
-                Catalog storeCatalog = _catalogManager.GetDefaultCatalog();
-                IEnumerable<Catalog> catalogs = _catalogManager.GetCatalogs();
-                Catalog catalog = catalogs.FirstOrDefault(c => c.Code.Equals(catalogCode, StringComparison.OrdinalIgnoreCase));
+                Melreza.WebStore.Client.Catalog storeCatalog = _catalogManager.GetDefaultCatalog();
+                IEnumerable<Melreza.WebStore.Client.Catalog> catalogs = _catalogManager.GetCatalogs();
+                Melreza.WebStore.Client.Catalog catalog = catalogs.FirstOrDefault(c => c.Code.Equals(catalogCode, StringComparison.OrdinalIgnoreCase));
                 if (catalog != null)
                 {
                     if (catalog.CatalogId != _userContextManager.CatalogId)

@@ -41,7 +41,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
         /// children. With MaxCategoriesDepth = 2, root children (depth 0 → 1) get children, and
         /// those (1 → 2) get none.
         /// </summary>
-        private T GetCategory<T>(Catalog catalog, Category category, IEnumerable<Category> categories, int depth) where T : MenuViewModel.CategoryViewModel, new()
+        private T GetCategory<T>(Melreza.WebStore.Client.Catalog catalog, Category category, IEnumerable<Category> categories, int depth) where T : MenuViewModel.CategoryViewModel, new()
         {
             var categoryModel = new T
                                 {
@@ -68,7 +68,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
         /// Order of that parent link. A category under several parents appears under each, in the
         /// order set for that parent.
         /// </summary>
-        private IEnumerable<T> GetCategories<T>(Catalog catalog, Category parentCategory, IEnumerable<Category> categories, int depth)
+        private IEnumerable<T> GetCategories<T>(Melreza.WebStore.Client.Catalog catalog, Category parentCategory, IEnumerable<Category> categories, int depth)
             where T : MenuViewModel.CategoryViewModel, new()
         {
             // The whole online category list is scanned at every node, so cost grows with
@@ -140,10 +140,10 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
         {
             // An empty CatalogCode marks the default store catalog. Any other catalog exposes its
             // code.
-            Catalog storeCatalog = _catalogManager.GetDefaultCatalog();
+            Melreza.WebStore.Client.Catalog storeCatalog = _catalogManager.GetDefaultCatalog();
             // If no catalog matches the user's CatalogId, catalog is null. This only works while
             // the default catalog is also null; otherwise catalog.Code throws.
-            Catalog catalog = _catalogManager.GetCatalogs().FirstOrDefault(c => c.CatalogId == _userContextManager.CatalogId);
+            Melreza.WebStore.Client.Catalog catalog = _catalogManager.GetCatalogs().FirstOrDefault(c => c.CatalogId == _userContextManager.CatalogId);
             var viewModel = new BrandingViewModel
                             {
                                 CatalogCode = storeCatalog == catalog ? string.Empty : catalog.Code
@@ -160,8 +160,8 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
         public ActionResult Menu()
         {
             var viewModel = new MenuViewModel();
-            IEnumerable<Catalog> catalogs = _catalogManager.GetCatalogs();
-            Catalog currentCatalog = catalogs.FirstOrDefault(c => c.CatalogId == _userContextManager.CatalogId);
+            IEnumerable<Melreza.WebStore.Client.Catalog> catalogs = _catalogManager.GetCatalogs();
+            Melreza.WebStore.Client.Catalog currentCatalog = catalogs.FirstOrDefault(c => c.CatalogId == _userContextManager.CatalogId);
 
             if (currentCatalog != null)
             {

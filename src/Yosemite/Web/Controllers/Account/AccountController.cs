@@ -20,6 +20,8 @@ using System.Linq;
 using System.Web.Mvc;
 using System.Web.Security;
 using Melreza.WebStore.Services.Contract.Parameters.Store;
+using System.Net.Mail;
+using Address = Melreza.WebStore.Services.Contract.Data.Customer.Address;
 
 namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 {

@@ -91,7 +91,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
 
             // Matches the product's own brand or, for a variant, the brand of its variable
             // product.
-            _productListManager.SetPrimaryFilter<ReferenceProduct>(rp => rp.CatalogId == _userContextManager.CatalogId && (rp.Brand.Code == brandCode || (rp as VariantProduct).VariableProduct.Brand.Code == brandCode), new ValueKey("catalog-brand", $"{catalogCode}|{brandCode}"));
+            _productListManager.SetPrimaryFilter(rp => rp.CatalogId == _userContextManager.CatalogId && (rp.Brand.Code == brandCode || (rp as VariantProduct).VariableProduct.Brand.Code == brandCode), new ValueKey("catalog-brand", $"{catalogCode}|{brandCode}"));
             // The brand and catalog are already fixed by the primary filter, so their filters and
             // sort options are removed from the choices shown.
             _productListManager.RemoveFilter("brand");
@@ -133,7 +133,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
 
             // The catalog is fixed by the primary filter, so the catalog filter and sort option
             // are removed from the choices shown.
-            _productListManager.SetPrimaryFilter<ReferenceProduct>(rp => rp.Catalog.Code == catalogCode, new ValueKey("catalog", catalogCode));
+            _productListManager.SetPrimaryFilter(rp => rp.Catalog.Code == catalogCode, new ValueKey("catalog", catalogCode));
             _productListManager.RemoveFilter("catalog");
             _productListManager.RemoveSortExpression("catalog");
 
@@ -171,7 +171,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
             }
             // Matches a product listed directly in the category, or a variant whose variable
             // product is in the category, so variants of categorised parents are included.
-            _productListManager.SetPrimaryFilter<ReferenceProduct>(rp => rp.Catalog.Code == catalogCode && (rp.ProductCategories.Any(pc => pc.Category.Code == categoryCode) || (rp as VariantProduct).VariableProduct.ProductCategories.Any(pc => pc.Category.Code == categoryCode)), new ValueKey("category", categoryCode));
+            _productListManager.SetPrimaryFilter(rp => rp.Catalog.Code == catalogCode && (rp.ProductCategories.Any(pc => pc.Category.Code == categoryCode) || (rp as VariantProduct).VariableProduct.ProductCategories.Any(pc => pc.Category.Code == categoryCode)), new ValueKey("category", categoryCode));
             // Inserted at index 0 so that category order comes first among the sort choices. It
             // sorts by the product's Order inside this category, or its parent's Order when the
             // product is a variant.
@@ -327,6 +327,65 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
         {
             // Same as above, but with a product path.
             return BuildModel<TViewModel>(productList, filters, sortExpressions, string.Empty, string.Empty, productPath, null, serializedFilters);
+        }
+
+        /// <summary>
+        /// Build model.
+        /// </summary>
+        /// <typeparam name="TViewModel"> Type of view model.</typeparam>
+        /// <param name="productList"> Represent a product list.</param>
+        /// <param name="filters"> List of filters.</param>
+        /// <param name="sortExpressions"> Dictionnary of sort expressions.</param>
+        /// <param name="path"> Path of the list (codes of the ancestor categories).</param>
+        /// <param name="subPath"> Path of the lists below this one (the path and this category).</param>
+        /// <param name="productPath"> Path given to the product links, read back by GetAncestors.</param>
+        /// <param name="ancestors"> Breadcrumb.</param>
+        /// <param name="serializedFilters"> Serilized list of filters.</param>
+        /// <returns> View model.</returns>
+        private TViewModel BuildModel<TViewModel>(ProductListManager.ProductList productList, IEnumerable<object> filters, Dictionary<string, string> sortExpressions, string path, string subPath, string productPath, IEnumerable<AncestorViewModel> ancestors, string serializedFilters) where TViewModel : ProductListViewModel, new()
+        {
+            Dictionary<Guid, bool> availabilities = _inventoryManager.GetProductsAvailability(productList.Products.Select(rp => rp.ProductId).ToArray());
+            Dictionary<Guid, string> catalogCodes = _catalogManager.GetCatalogs().ToDictionary(c => c.CatalogId, c => c.Code);
+
+            return new TViewModel
+            {
+                Path = path,
+                SubPath = subPath,
+                ProductPath = productPath,
+                Ancestors = ancestors,
+                Filters = filters,
+                SerializedFilters = serializedFilters,
+                Page = productList.Page,
+                PageSize = productList.PageSize,
+                ProductCount = productList.Count,
+                PageCount = productList.PageSize == 0 ? 0 : (int)Math.Ceiling((decimal)productList.Count / productList.PageSize),
+                SortExpression = productList.SortExpression,
+                SortDirection = productList.SortDirection,
+                AllowViewAll = _yosemiteConfiguration.ProductLists.AllowedPageSizes.AllowAll,
+                AvailablePageSizes = _yosemiteConfiguration.ProductLists.AllowedPageSizes.Cast<PageSizeElement>().Select(ps => new SelectListItem { Value = ps.Value.ToString(), Text = ps.Value.ToString(), Selected = ps.Value == productList.PageSize }).ToList(),
+                AvailableSortExpressions = sortExpressions.Select(se => new SelectListItem { Value = se.Key, Text = se.Value, Selected = se.Key == productList.SortExpression }).ToList(),
+                AvailableSortDirections = new[] { "asc", "desc" }.Select(sd => new SelectListItem { Value = sd, Text = sd, Selected = sd == productList.SortDirection }).ToList(),
+                Products = productList.Products.Select(rp =>
+                {
+                    // Same fallbacks as the product page: a variant shows its variable product's name, brand and description when it has none.
+                    BaseProduct baseProduct = rp.GetBaseProduct();
+                    Brand brand = rp.Brand ?? baseProduct.Brand;
+                    string name = string.IsNullOrEmpty(rp.Name) ? string.IsNullOrEmpty(baseProduct.Name) ? rp.SKU : baseProduct.Name : rp.Name;
+                    return new ProductListViewModel.ProductViewModel
+                    {
+                        SKU = rp.SKU,
+                        Name = name,
+                        ProductId = rp.ProductId,
+                        BrandCode = brand == null ? null : brand.Code,
+                        IsVariant = rp is VariantProduct,
+                        CatalogCode = catalogCodes.ContainsKey(rp.CatalogId) ? catalogCodes[rp.CatalogId] : null,
+                        IsAvailable = availabilities.ContainsKey(rp.ProductId) && availabilities[rp.ProductId],
+                        Image = new ImageViewModel(rp.GetImage(), name),
+                        Price = new PriceViewModel(rp.PriceWithLowerQuantity, _userContextManager.DisplayTax),
+                        ShortDescription = string.IsNullOrEmpty(rp.ShortDescription) ? baseProduct.ShortDescription : rp.ShortDescription
+                    };
+                }).ToList()
+            };
         }
 
         #endregion

@@ -13,6 +13,8 @@ using Melreza.WebStore.Yosemite.Web.Runtime.Notifier;
 using Melreza.WebStore.Yosemite.Web.Runtime.Profile;
 using Melreza.WebStore.Yosemite.Web.Runtime.Web.Mvc;
 using Address = Melreza.WebStore.Services.Contract.Data.Customer.Address;
+using AddressesViewModel = Melreza.WebStore.Yosemite.Web.Models.Checkout.AddressesViewModel;
+using IndexViewModel = Melreza.WebStore.Yosemite.Web.Models.Checkout.IndexViewModel;
 using Country = Melreza.WebStore.Services.Contract.Data.Store.Country;
 using Melreza.WebStore.Yosemite.Web.Runtime.Extensions;
 using Region = Melreza.WebStore.Services.Contract.Data.Store.Region;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
 using System.Web.Security;
+using System.Net.Mail;
 using Melreza.WebStore.Client;
 using Melreza.WebStore.Services.Contract.Data.Store;
 using Melreza.WebStore.Services.Contract.Exceptions;

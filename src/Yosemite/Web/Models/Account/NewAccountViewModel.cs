@@ -80,7 +80,7 @@ namespace Melreza.WebStore.Yosemite.Web.Models.Account
         [DataType(DataType.Password)]
         [Display(ResourceType = typeof(Resources.Models.Account.NewAccountViewModel), Name = "PasswordConfirmationDisplay")]
         [Required(ErrorMessageResourceType = typeof(Resources.Models.Account.NewAccountViewModel), ErrorMessageResourceName = "PasswordConfirmationRequired")]
-        [Compare("Password", ErrorMessageResourceType = typeof(Resources.Models.Account.NewAccountViewModel), ErrorMessageResourceName = "PasswordConfirmationInvalid")]
+        [System.ComponentModel.DataAnnotations.Compare("Password", ErrorMessageResourceType = typeof(Resources.Models.Account.NewAccountViewModel), ErrorMessageResourceName = "PasswordConfirmationInvalid")]
         public string PasswordConfirmation { get; set; }
 
         public IEnumerable<SelectListItem> AvailablePasswordQuestions

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Mvc;
 using Melreza.WebStore.Client;
 using Melreza.WebStore.Yosemite.Web.Runtime.Configuration;
 

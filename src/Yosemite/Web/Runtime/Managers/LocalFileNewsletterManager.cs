@@ -5,8 +5,6 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers {
   using System.Runtime.Serialization;
   using System.Threading;
 
-  using Melreza.WebStore.Yosemite.Services.Managers.Contracts;
-
   public class LocalFileNewsletterManager : INewsletterManager {
     [DataContract]
     public class ContactInformation {

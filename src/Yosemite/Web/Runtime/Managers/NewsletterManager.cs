@@ -6,8 +6,9 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 {
     /// <summary>
     /// Passes newsletter calls through to the remote service, adding the caller's host to sign-ups.
+    /// It serves several lists, so it does not implement the single-list INewsletterManager.
     /// </summary>
-    public class NewsletterManager : INewsletterManager
+    public class NewsletterManager
     {
         private readonly NewsletterService _newsletterService;
 
@@ -55,14 +56,6 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public UnsubscriptionStatus Unsubscribe(string list, string emailAddress)
         {
             return _newsletterService.Unsubscribe(list, emailAddress);
-        }
-
-        /// <summary>
-        /// The explicit interface member only forwards, so both routes reach the same service call.
-        /// </summary>
-        Dictionary<string, UnsubscriptionStatus> INewsletterManager.UnsubscribeToLists(string[] lists, string emailAddress)
-        {
-            return UnsubscribeToLists(lists, emailAddress);
         }
 
         public Dictionary<string, UnsubscriptionStatus> UnsubscribeToLists(string[] lists, string emailAddress)

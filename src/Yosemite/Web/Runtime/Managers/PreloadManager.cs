@@ -362,7 +362,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 
             foreach (ReferenceProduct reference in references)
             {
-                HitAction(cookieContainer, configuration, "Catalog", "Product", new RouteValueDictionary(new { catalogCode = reference.Catalog.Code, productSKU = reference.SKU }), HttpMethod.GET);
+                HitAction(cookieContainer, configuration, "Catalog", "Product", new RouteValueDictionary(new { catalogCode = reference.Catalog.Code, sku = reference.SKU }), HttpMethod.GET);
             }
         }
 

@@ -18,7 +18,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Web.Mvc
                 return;
 
             //We logged the exception
-            ILogger logger = DependencyResolver.Current.GetService<ILogger>();
+            ILogger logger = System.Web.Mvc.DependencyResolver.Current.GetService<ILogger>();
             logger.Log(LogLevel.Error, filterContext.Exception.ToString());
 
             //And let the standard behavior to proceed

@@ -1,0 +1,5 @@
+// Namespaces that files of the project import but that hold no type (yet); they must exist for those usings.
+namespace Melreza.WebStore.Yosemite.Web.Controllers.Common { }
+namespace Melreza.WebStore.Yosemite.Web.Models.Base { }
+namespace Melreza.WebStore.Yosemite.Web.Runtime.Exceptions { }
+namespace Melreza.WebStore.Yosemite.Web.Interfaces { }
