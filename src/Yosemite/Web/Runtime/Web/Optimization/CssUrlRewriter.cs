@@ -30,7 +30,9 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Web.Optimization
                         {
                             return m.Value;
                         }
-                        return string.Format("url({0}{1}{0})", m.Groups["quote"].Value, VirtualPathUtility.Combine(directory, url));
+                        // A query or fragment (font.eot?#iefix) is kept after the combined path.
+                        var path = url.Split('?', '#')[0];
+                        return string.Format("url({0}{1}{2}{0})", m.Groups["quote"].Value, VirtualPathUtility.Combine(directory, path), url.Substring(path.Length));
                     });
                 }
             }));
