@@ -4,6 +4,7 @@ using System.Web;
 using Melreza.WebStore.Yosemite.Web.App_Start;
 using Melreza.WebStore.Yosemite.Web.Runtime.Ninject;
 using Ninject;
+using Ninject.Modules;
 using Ninject.Web.Common;
 using Ninject.Web.Mvc;
 
@@ -19,16 +20,26 @@ namespace Melreza.WebStore.Yosemite.Web.App_Start
     {
         public static void Start()
         {
-            var kernel = new StandardKernel(new YosemiteModule(), new Areas.Setup.Runtime.Ninject.SetupModule());
-            kernel.Components.Add<INinjectHttpApplicationPlugin, RequestScopePlugin>();
-            var resolver = new NinjectDependencyResolver(kernel);
-            kernel.Bind<Client.IDependencyResolver>().ToConstant(resolver);
-            resolver.LoadModules(new Client.WebStoreClientDependencyModule(), new Client.DependencyModule());
-            Client.DependencyResolver.Instance = resolver;
+            var kernel = CreateKernel(new YosemiteModule(), new Areas.Setup.Runtime.Ninject.SetupModule());
+            Client.DependencyResolver.Instance = kernel.Get<Client.IDependencyResolver>();
             System.Web.Mvc.DependencyResolver.SetResolver(new MvcDependencyResolver(kernel));
 
             Areas.Setup.Runtime.Web.SetupModule.Start();
             CacheConfig.Start();
+        }
+
+        /// <summary>
+        /// The kernel with the given modules, request scope, and the store client's modules loaded through the project's
+        /// resolver.
+        /// </summary>
+        public static IKernel CreateKernel(params INinjectModule[] modules)
+        {
+            var kernel = new StandardKernel(modules);
+            kernel.Components.Add<INinjectHttpApplicationPlugin, RequestScopePlugin>();
+            var resolver = new NinjectDependencyResolver(kernel);
+            kernel.Bind<Client.IDependencyResolver>().ToConstant(resolver);
+            resolver.LoadModules(new Client.WebStoreClientDependencyModule(), new Client.DependencyModule());
+            return kernel;
         }
 
         /// <summary>
