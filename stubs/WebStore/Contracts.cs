@@ -2,7 +2,7 @@
 // === Group 2: Melreza.WebStore.Services.Contract.* — compile-verified surface ===
 using System;
 using System.Collections.Generic;
-namespace Melreza.WebStore.Services.Contract { public interface IAdministrationService { Melreza.WebStore.Services.Contract.Data.Administration.Seller[] GetSellers(); } }
+namespace Melreza.WebStore.Services.Contract { [System.ServiceModel.ServiceContract] public interface IAdministrationService { [System.ServiceModel.OperationContract] Melreza.WebStore.Services.Contract.Data.Administration.Seller[] GetSellers(); } }
 namespace Melreza.WebStore.Services.Contract.Data { }            // using target only
 namespace Melreza.WebStore.Services.Contract.Data.Catalog { }    // using target only (SEOManager)
 namespace Melreza.WebStore.Services.Contract.Exceptions { }      // using target only
