@@ -19,6 +19,8 @@ namespace StandInServices
         {
             string port = args.Length > 0 ? args[0] : ConfigurationManager.AppSettings["Port"];
             string baseAddress = "http://127.0.0.1:" + port + "/";
+            // Mono's service hosts keep pool threads waiting for requests: enough threads at once to answer without delay.
+            ThreadPool.SetMinThreads(32, 32);
 
             Open(typeof(ActivationService), typeof(IActivationService), baseAddress + "ActivationService");
             Open(typeof(DemoBuilderService), typeof(IDemoBuilderService), baseAddress + "DemoBuilderService");

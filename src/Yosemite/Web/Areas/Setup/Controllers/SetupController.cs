@@ -197,6 +197,9 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             {
                 var UserToken = new HttpCookie(UserTokenCookieKey, value);
                 Response.SetCookie(UserToken);
+                // Mono's response does not add its cookies to the request's as ASP.NET's does; the
+                // token is read back in this same request.
+                Request.Cookies.Set(UserToken);
             }
         }
 
