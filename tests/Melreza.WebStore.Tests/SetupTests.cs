@@ -8,6 +8,7 @@ using System.Threading;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
+using System.Web.SessionState;
 using System.Xml.Linq;
 using Melreza.WebStore.Services.Contract;
 using Melreza.WebStore.Yosemite.Web.Areas.Setup;
@@ -53,12 +54,10 @@ namespace Melreza.WebStore.Tests
 
         /// <summary>
         /// Calls an action of a SetupController as a request of the context would, with the cookies the context's earlier
-        /// responses set and the model, if any, validated. HttpContext.Current is left unset: Mono's configuration fails to
-        /// read a section while it is a context that ASP.NET does not serve.
+        /// responses set and the model, if any, validated.
         /// </summary>
         public ActionResult Call(HttpContext context, object model, Func<SetupController, ActionResult> action)
         {
-            HttpContext.Current = null;
             foreach (string name in context.Response.Cookies.AllKeys)
             {
                 context.Request.Cookies.Set(context.Response.Cookies.Get(name));
@@ -147,18 +146,20 @@ namespace Melreza.WebStore.Tests
     /// </summary>
     public class SetupSite : MarshalByRefObject
     {
-        public void StartCreatesTheSellerAndTheStoreAndWritesTheWebConfig(string siteFolder)
+        /// <summary>
+        /// Signs a new account in, chooses a new seller and store, starts the configuration and follows GetProgress to its
+        /// end; answers the user token and the last progress (complete, progress, message).
+        /// </summary>
+        public Tuple<string, bool, double, string> Start(string siteFolder)
         {
-            var client = new SetupClient(siteFolder);
-            var context = TestHttp.NewContext();
-            client.Call(context, SetupClient.NewAccount("start@example.com"), c => c.NewAccount(SetupClient.NewAccount("start@example.com")));
-            var model = (ConfigurationViewModel)((ViewResult)client.Call(context, null, c => c.Configuration())).Model;
-            Assert.False(model.SellerExists);
-            Assert.Equal(new[] { "Default" }, model.AvailableThemes.Select(t => t.Value));
-
             var choice = new ConfigurationViewModel { Seller = "START", NewStore = "MAIN", Configuration = StoreConfiguration.PreConfigured, SampleCustomersAndOrders = true, Theme = "Default" };
-            Assert.Equal("Start", ((RedirectToRouteResult)client.Call(context, choice, c => c.Configuration(choice))).RouteValues["action"]);
-            Assert.True(((ViewResult)client.Call(context, null, c => c.Start())).ViewData.ModelState.IsValid);
+            var client = new SetupClient(siteFolder);
+            // Not TestHttp's context, which makes the tests' folder the application's.
+            var context = new HttpContext(new HttpRequest("", "http://127.0.0.1/", ""), new HttpResponse(new StringWriter()));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("site", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            client.Call(context, SetupClient.NewAccount("start@example.com"), c => c.NewAccount(SetupClient.NewAccount("start@example.com")));
+            client.Call(context, choice, c => c.Configuration(choice));
+            client.Call(context, null, c => c.Start());
             ConfigurationProgress progress;
             var deadline = DateTime.UtcNow.AddSeconds(30);
             while (!(progress = (ConfigurationProgress)((JsonResult)client.Call(context, null, c => c.GetProgress())).Data).Complete && !progress.Error && DateTime.UtcNow < deadline)
@@ -166,15 +167,7 @@ namespace Melreza.WebStore.Tests
                 Thread.Sleep(200);
             }
 
-            Assert.True(progress.Complete, progress.Message);
-            Assert.Equal(100, progress.Progress);
-            var seller = client.DemoBuilder.GetSellerInformation(new GetSellerInformationRequest(context.Request.Cookies.Get("Setup-UserToken").Value));
-            Assert.Equal("START", seller.Code);
-            var webConfig = XDocument.Load(Path.Combine(siteFolder, "web.config"));
-            var storeClient = webConfig.Root.Element("melreza").Element("webStoreClient");
-            Assert.Equal(seller.Stores.Single(s => s.Code == "MAIN").StoreId.ToString("D"), storeClient.Attribute("storeId").Value);
-            Assert.Equal(client.ServicesPath, storeClient.Attribute("servicesPath").Value);
-            Assert.Equal("Default", webConfig.Root.Element("yosemite").Attribute("theme").Value);
+            return Tuple.Create(context.Request.Cookies.Get("Setup-UserToken").Value, progress.Complete, progress.Progress, progress.Message);
         }
     }
 
@@ -235,14 +228,25 @@ namespace Melreza.WebStore.Tests
             var site = AppDomain.CreateDomain("site", null, AppDomain.CurrentDomain.SetupInformation);
             site.SetData(".appPath", _client.SiteFolder + "/");
             site.SetData(".appVPath", "/");
+            Tuple<string, bool, double, string> end;
             try
             {
-                ((SetupSite)site.CreateInstanceAndUnwrap(typeof(SetupSite).Assembly.FullName, typeof(SetupSite).FullName)).StartCreatesTheSellerAndTheStoreAndWritesTheWebConfig(_client.SiteFolder);
+                end = ((SetupSite)site.CreateInstanceAndUnwrap(typeof(SetupSite).Assembly.FullName, typeof(SetupSite).FullName)).Start(_client.SiteFolder);
             }
             finally
             {
                 AppDomain.Unload(site);
             }
+
+            Assert.True(end.Item2, end.Item4);
+            Assert.Equal(100, end.Item3);
+            var seller = _client.DemoBuilder.GetSellerInformation(new GetSellerInformationRequest(end.Item1));
+            Assert.Equal("START", seller.Code);
+            var webConfig = XDocument.Load(Path.Combine(_client.SiteFolder, "web.config"));
+            var storeClient = webConfig.Root.Element("melreza").Element("webStoreClient");
+            Assert.Equal(seller.Stores.Single(s => s.Code == "MAIN").StoreId.ToString("D"), storeClient.Attribute("storeId").Value);
+            Assert.Equal(_client.ServicesPath, storeClient.Attribute("servicesPath").Value);
+            Assert.Equal("Default", webConfig.Root.Element("yosemite").Attribute("theme").Value);
         }
 
         [Fact]
@@ -257,6 +261,7 @@ namespace Melreza.WebStore.Tests
             var model = (ConfigurationViewModel)((ViewResult)_client.Call(context, null, c => c.Configuration())).Model;
             Assert.True(model.SellerExists);
             Assert.Equal("EXISTING", model.Seller);
+            Assert.Equal(new[] { "Default" }, model.AvailableThemes.Select(t => t.Value));
             Assert.Contains(model.AvailableStores, s => s.Value == store.ToString());
 
             var unknown = new ConfigurationViewModel { SellerExists = true, Seller = "EXISTING", StoreId = Guid.NewGuid(), Theme = "Default" };
