@@ -283,7 +283,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             }
 
             var dictionary = new Dictionary<string, string>();
-            string frontUrl = new Uri(Request.Url, Url.Action("Index", "Home", new { filterName = string.Empty})).ToString();
+            string frontUrl = new Uri(Request.Url, Url.Action("Index", "Home", new { filterName = string.Empty, area = string.Empty })).ToString();
             dictionary["FrontUrl"] = frontUrl;
             var confirmationType = SendConfirmationMailRequest.ConfirmationType.UsingMelrezaManagedBackOffice;
             _demoBuilderService.SendConfirmationMail(new SendConfirmationMailRequest(UserToken, Thread.CurrentThread.CurrentCulture.LCID, confirmationType, dictionary));
