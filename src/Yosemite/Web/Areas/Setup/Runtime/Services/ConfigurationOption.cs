@@ -4,8 +4,10 @@ using System.Collections.Generic;
 namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime.Services
 {
     /// <summary>
-    /// The choices made in the setup wizard, kept in session until StoreConfigurator applies them.
+    /// The setup wizard's choices (seller, store, theme, configuration and its options), kept in the session until
+    /// the store is configured.
     /// </summary>
+    [Serializable]
     public class ConfigurationOption
     {
         public ConfigurationOption()
@@ -13,24 +15,12 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime.Services
             Options = new Dictionary<string, object>();
         }
 
-        public bool SellerExists { get; set; }
-
         public string SellerCode { get; set; }
-
-        /// <summary>
-        /// An existing store to use; null when a new store named StoreCode is to be created.
-        /// </summary>
+        public bool SellerExists { get; set; }
         public Guid? StoreId { get; set; }
-
         public string StoreCode { get; set; }
-
         public string Theme { get; set; }
-
         public StoreConfiguration Configuration { get; set; }
-
-        /// <summary>
-        /// Passed on to the store creation as its configuration options.
-        /// </summary>
         public Dictionary<string, object> Options { get; private set; }
     }
 }
