@@ -34,7 +34,8 @@ namespace StandInServices
         private static void Open(Type service, Type contract, string address)
         {
             var host = new ServiceHost(service, new Uri(address));
-            host.AddServiceEndpoint(contract, new BasicHttpBinding(), string.Empty);
+            // Exact: listens on 127.0.0.1 only, where the default binding would take every address.
+            host.AddServiceEndpoint(contract, new BasicHttpBinding { HostNameComparisonMode = HostNameComparisonMode.Exact }, string.Empty);
             host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
             host.Open();
         }
