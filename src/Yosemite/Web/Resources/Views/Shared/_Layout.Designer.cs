@@ -47,6 +47,48 @@ namespace Melreza.WebStore.Yosemite.Web.Resources.Views.Shared {
             }
         }
         
+        public static string AccountLinkText {
+            get {
+                return ResourceManager.GetString("AccountLinkText", resourceCulture);
+            }
+        }
+        
+        public static string BasketLinkText {
+            get {
+                return ResourceManager.GetString("BasketLinkText", resourceCulture);
+            }
+        }
+        
+        public static string ChangeButtonText {
+            get {
+                return ResourceManager.GetString("ChangeButtonText", resourceCulture);
+            }
+        }
+        
+        public static string ContactLinkText {
+            get {
+                return ResourceManager.GetString("ContactLinkText", resourceCulture);
+            }
+        }
+        
+        public static string CountryLabelText {
+            get {
+                return ResourceManager.GetString("CountryLabelText", resourceCulture);
+            }
+        }
+        
+        public static string CultureLabelText {
+            get {
+                return ResourceManager.GetString("CultureLabelText", resourceCulture);
+            }
+        }
+        
+        public static string CurrencyLabelText {
+            get {
+                return ResourceManager.GetString("CurrencyLabelText", resourceCulture);
+            }
+        }
+        
         public static string DefaultMetaDescription {
             get {
                 return ResourceManager.GetString("DefaultMetaDescription", resourceCulture);
@@ -62,6 +104,12 @@ namespace Melreza.WebStore.Yosemite.Web.Resources.Views.Shared {
         public static string RootTitle {
             get {
                 return ResourceManager.GetString("RootTitle", resourceCulture);
+            }
+        }
+        
+        public static string SearchButtonText {
+            get {
+                return ResourceManager.GetString("SearchButtonText", resourceCulture);
             }
         }
     }
