@@ -472,6 +472,7 @@ namespace Melreza.WebStore.Client
             return new T
             {
                 OrderSubsets = lineItems.Any() ? new List<OrderSubset> { subset } : new List<OrderSubset>(),
+                PromoCodes = basket.PromoCodes.ToList(),
                 OrderTotalIncludingDiscount = subset.OrderSubsetTotalIncludingDiscount,
                 OrderTotalIncludingTotalDiscountAndTaxes = subset.OrderSubsetTotalIncludingDiscountAndTaxes,
                 LineItemsTaxesConsideringUnitDiscount = lineItems.Sum(li => li.TotalIncludingDiscountAndTaxesConsideringUnitDiscount - li.TotalIncludingDiscount),

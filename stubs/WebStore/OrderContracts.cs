@@ -25,6 +25,7 @@ namespace Melreza.WebStore.Services.Contract.Data.Store
     public abstract class OrderHeader   // what a basket and an order share (cf. OrderHeaderControllerBase.GetModel)
     {
         public IEnumerable<OrderSubset> OrderSubsets { get; set; }
+        public IEnumerable<string> PromoCodes { get; set; }
         public decimal OrderTotalIncludingDiscount { get; set; }
         public decimal OrderTotalIncludingTotalDiscountAndTaxes { get; set; }
         public decimal LineItemsTaxesConsideringUnitDiscount { get; set; }

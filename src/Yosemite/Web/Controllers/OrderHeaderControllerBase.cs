@@ -37,61 +37,38 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
         }
 
         /// <summary>
-        /// Builds the table of an order; no order gives an empty table.
+        /// Builds the table of a basket or of an order; none gives an empty table.
         /// </summary>
-        /// <param name="order">The order.</param>
+        /// <param name="orderHeader">The basket or the order.</param>
         /// <param name="editable">Whether lines can be changed.</param>
         /// <param name="promoCode">The promo code entered by the user.</param>
         /// <param name="onlyTaxesDisplaySettings">Whether only the totals are shown (the model's OnlyMobile).</param>
         /// <returns>The basket view model.</returns>
-        protected BasketViewModel GetModel(Order order, bool editable, string promoCode, bool? onlyTaxesDisplaySettings)
-        {
-            var model = GetModel(order == null ? null : order.OrderSubsets, editable, promoCode, onlyTaxesDisplaySettings);
-            if (order != null)
-            {
-                model.Total = order.OrderTotalIncludingDiscount;
-                model.TotalTaxIncluded = order.OrderTotalIncludingTotalDiscountAndTaxes;
-                model.Taxes = order.OrderTaxes;
-            }
-            return model;
-        }
-
-        /// <summary>
-        /// Builds the table of a basket; no basket gives an empty table.
-        /// </summary>
-        /// <param name="basket">The basket.</param>
-        /// <param name="editable">Whether lines can be changed.</param>
-        /// <param name="promoCode">The promo code entered by the user.</param>
-        /// <param name="onlyTaxesDisplaySettings">Whether only the totals are shown (the model's OnlyMobile).</param>
-        /// <returns>The basket view model.</returns>
-        protected BasketViewModel GetModel(Melreza.WebStore.Services.Contract.Data.Store.Basket basket, bool editable, string promoCode, bool? onlyTaxesDisplaySettings)
-        {
-            var model = GetModel(basket == null ? null : basket.OrderSubsets, editable, promoCode, onlyTaxesDisplaySettings);
-            if (basket != null)
-            {
-                model.PromoCodes = basket.PromoCodes;
-                model.Total = basket.OrderTotalIncludingDiscount;
-                model.TotalTaxIncluded = basket.OrderTotalIncludingTotalDiscountAndTaxes;
-                model.Taxes = basket.LineItemsTaxesConsideringUnitDiscount + basket.ShippingTaxesConsideringShippingDiscount;
-            }
-            return model;
-        }
-
-        private BasketViewModel GetModel(IEnumerable<OrderSubset> orderSubsets, bool editable, string promoCode, bool? onlyTaxesDisplaySettings)
+        protected BasketViewModel GetModel(OrderHeader orderHeader, bool editable, string promoCode, bool? onlyTaxesDisplaySettings)
         {
             var displayTax = _userContextManager.DisplayTax;
             var model = new BasketViewModel { IsEditable = editable, PromoCode = promoCode, OnlyMobile = onlyTaxesDisplaySettings ?? false, DisplayTax = displayTax };
-            if (orderSubsets == null || !orderSubsets.Any())
+            if (orderHeader == null)
             {
                 return model;
             }
 
+            model.PromoCodes = orderHeader.PromoCodes;
+            model.Total = orderHeader.OrderTotalIncludingDiscount;
+            model.TotalTaxIncluded = orderHeader.OrderTotalIncludingTotalDiscountAndTaxes;
+            model.Taxes = orderHeader.LineItemsTaxesConsideringUnitDiscount + orderHeader.ShippingTaxesConsideringShippingDiscount;
+            model.OrderSubSets = GetModel(orderHeader.OrderSubsets, displayTax);
+            return model;
+        }
+
+        private IEnumerable<BasketViewModel.OrderSubSetViewModel> GetModel(IEnumerable<OrderSubset> orderSubsets, bool displayTax)
+        {
             // Brands and variants come from the catalog; a product gone from it keeps the order's own data.
             var productIds = orderSubsets.SelectMany(os => os.LineItems).Where(li => li.ProductId.HasValue).Select(li => li.ProductId.Value).Distinct().ToArray();
             var products = _catalogManager.GetProducts(productIds).OfType<ReferenceProduct>().ToDictionary(p => p.ProductId);
             var carriers = _catalogManager.GetCarriers().Where(c => c.File != null).ToArray();
 
-            model.OrderSubSets = orderSubsets.OrderBy(os => os.OrderSubsetId).Select(os =>
+            return orderSubsets.OrderBy(os => os.OrderSubsetId).Select(os =>
             {
                 var carrierName = string.IsNullOrEmpty(os.CarrierName) ? os.CarrierCode : os.CarrierName;
                 var lineItems = os.LineItems.Select(li => GetModel(li, li.ProductId.HasValue && products.ContainsKey(li.ProductId.Value) ? products[li.ProductId.Value] : null, displayTax)).ToList();
@@ -100,7 +77,6 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
                     IsVirtual = os.IsVirtual,
                     OrderSubsetId = os.OrderSubsetId,
                     CarrierName = carrierName,
-                    WarehouseName = string.IsNullOrEmpty(os.WarehouseName) ? os.WarehouseCode : os.WarehouseName,
                     ShippingRateDescription = os.ShippingRateDescription,
                     ShippingCost = displayTax ? os.ShippingRateValueIncludingDiscountAndTaxes : os.ShippingRateValueIncludingDiscount,
                     ShippingTax = os.ShippingRateValueIncludingDiscountAndTaxes - os.ShippingRateValueIncludingDiscount,
@@ -109,8 +85,6 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
                     LineItemsTotal = lineItems.Sum(li => li.LineItemTotal)
                 };
             }).ToList();
-
-            return model;
         }
 
         private BasketViewModel.LineItemViewModel GetModel(LineItem lineItem, ReferenceProduct product, bool displayTax)
