@@ -68,6 +68,8 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
         /// </summary>
         private ActionResult RedirectBack()
         {
+            // The culture of the URL this was posted to no longer counts: the context now holds the user's choice.
+            Request.RequestContext.RouteData.Values.Remove("culture");
             var culture = _userContextManager.StoreContext.AvailableCultures.Where(ac => ac.LCID == _userContextManager.CultureId).Select(ac => ac.NetName).FirstOrDefault();
             var referrer = Request.UrlReferrer;
             var routeData = referrer == null ? null : RouteTable.Routes.GetRouteData(new HttpContextWrapper(new HttpContext(new HttpRequest(string.Empty, referrer.GetLeftPart(UriPartial.Path), referrer.Query.TrimStart('?')), new HttpResponse(TextWriter.Null))));
