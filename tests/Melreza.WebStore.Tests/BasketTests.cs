@@ -27,6 +27,7 @@ namespace Melreza.WebStore.Tests
             public OrderManager Orders;
             public Notifier Notifier;
             public UserContextManager UserContext;
+            public ICatalogManager Catalog;
 
             public Guid Subset
             {
@@ -55,7 +56,8 @@ namespace Melreza.WebStore.Tests
                 Basket = (BasketManager)store.BasketManager,
                 Orders = new OrderManager(new RequestCacheManager(configuration, userContextManager), store.UserContextManager, new OrderServiceClient()),
                 Notifier = notifier,
-                UserContext = store.UserContextManager
+                UserContext = store.UserContextManager,
+                Catalog = store.CatalogManager
             };
         }
 
