@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
+using Melreza.WebStore.Yosemite.Web.App_Start;
 using Melreza.WebStore.Yosemite.Web.Controllers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Notifier;
 using Xunit;
@@ -10,10 +12,39 @@ namespace Melreza.WebStore.Tests
 {
     public class ContextControllerTests
     {
-        private static ContextController Controller(BasketTests.Shopper shopper)
+        /// <summary>A request that comes from the given page.</summary>
+        private class Referred : HttpContextWrapper
+        {
+            private readonly HttpRequestBase _request;
+
+            public Referred(HttpContext context, Uri referrer) : base(context)
+            {
+                _request = new ReferredRequest(context.Request, referrer);
+            }
+
+            public override HttpRequestBase Request { get { return _request; } }
+        }
+
+        private class ReferredRequest : HttpRequestWrapper
+        {
+            private readonly Uri _referrer;
+
+            public ReferredRequest(HttpRequest request, Uri referrer) : base(request)
+            {
+                _referrer = referrer;
+            }
+
+            public override Uri UrlReferrer { get { return _referrer; } }
+        }
+
+        private static ContextController Controller(BasketTests.Shopper shopper, Uri referrer = null)
         {
             var controller = new ContextController(shopper.UserContext, shopper.Notifier, TestConfig.Yosemite());
-            controller.ControllerContext = new ControllerContext(new HttpContextWrapper(HttpContext.Current), new RouteData(), controller);
+            var context = new Referred(HttpContext.Current, referrer);
+            var routes = new RouteCollection();
+            RouteConfig.RegisterRoutes(routes);
+            controller.ControllerContext = new ControllerContext(context, new RouteData(), controller);
+            controller.Url = new UrlHelper(new RequestContext(context, new RouteData()), routes);
             return controller;
         }
 
@@ -33,6 +64,17 @@ namespace Melreza.WebStore.Tests
             controller.SetCountry(3);
             Assert.Equal(3, shopper.UserContext.Location.CountryId);
             Assert.Empty(shopper.Notifier.Notifications);
+        }
+
+        [Fact]
+        public void TheUserIsSentBackToTheReferringPageUnderTheNewCulture()
+        {
+            var shopper = BasketTests.Request(null, "context-referrer");
+            var controller = Controller(shopper, new Uri("http://127.0.0.1/en-US/Catalog/CAMPING/camping?page=2"));
+
+            var result = (RedirectResult)controller.SetCulture(1036);
+
+            Assert.Equal("/fr-FR/Catalog/CAMPING/camping?page=2", result.Url);
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
@@ -72,7 +71,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
             Request.RequestContext.RouteData.Values.Remove("culture");
             var culture = _userContextManager.StoreContext.AvailableCultures.Where(ac => ac.LCID == _userContextManager.CultureId).Select(ac => ac.NetName).FirstOrDefault();
             var referrer = Request.UrlReferrer;
-            var routeData = referrer == null ? null : RouteTable.Routes.GetRouteData(new HttpContextWrapper(new HttpContext(new HttpRequest(string.Empty, referrer.GetLeftPart(UriPartial.Path), referrer.Query.TrimStart('?')), new HttpResponse(TextWriter.Null))));
+            var routeData = referrer == null ? null : Url.RouteCollection.GetRouteData(new ReferrerContext(referrer));
             if (routeData == null)
             {
                 return RedirectToAction("Index", "Home", new { culture });
@@ -84,6 +83,44 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
                 routeValues["culture"] = culture;
             }
             return Redirect(Url.RouteUrl(routeValues) + referrer.Query);
+        }
+
+        /// <summary>
+        /// The referring page's request, as far as routes read it.
+        /// </summary>
+        private class ReferrerContext : HttpContextBase
+        {
+            private readonly HttpRequestBase _request;
+
+            public ReferrerContext(Uri referrer)
+            {
+                _request = new ReferrerRequest(referrer);
+            }
+
+            public override HttpRequestBase Request
+            {
+                get { return _request; }
+            }
+
+            private class ReferrerRequest : HttpRequestBase
+            {
+                private readonly Uri _referrer;
+
+                public ReferrerRequest(Uri referrer)
+                {
+                    _referrer = referrer;
+                }
+
+                public override string AppRelativeCurrentExecutionFilePath
+                {
+                    get { return VirtualPathUtility.ToAppRelative(HttpUtility.UrlDecode(_referrer.AbsolutePath)); }
+                }
+
+                public override string PathInfo
+                {
+                    get { return string.Empty; }
+                }
+            }
         }
     }
 }
