@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web.Mvc;
 using Melreza.WebStore.Client;
+using Melreza.WebStore.Yosemite.Web.Controllers.Catalog;
 using Melreza.WebStore.Yosemite.Web.Models.Catalog;
-using Melreza.WebStore.Yosemite.Web.Models.Shared;
 using Melreza.WebStore.Yosemite.Web.Runtime.Cache;
 using Melreza.WebStore.Yosemite.Web.Runtime.Configuration;
-using Melreza.WebStore.Yosemite.Web.Runtime.Extensions;
 using Melreza.WebStore.Yosemite.Web.Runtime.Managers;
 using Melreza.WebStore.Yosemite.Web.Runtime.Notifier;
 using CatalogResources = Melreza.WebStore.Yosemite.Web.Resources.Controllers.CatalogController;
@@ -74,25 +73,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
                 Ancestors = new[] { new AncestorViewModel { Name = CatalogResources.SearchAncestorName }, new AncestorViewModel { Name = searchExpression } },
                 AvailableSortExpressions = productListSortExpressions.Select(se => new SelectListItem { Value = se.Key, Text = se.Value, Selected = se.Key == productList.SortExpression }).ToList(),
                 AvailableSortDirections = new[] { "asc", "desc" }.Select(sd => new SelectListItem { Value = sd, Text = sd, Selected = sd == productList.SortDirection }).ToList(),
-                Products = productList.Products.Select(rp =>
-                {
-                    BaseProduct baseProduct = rp.GetBaseProduct();
-                    Brand brand = rp.Brand ?? baseProduct.Brand;
-                    string name = string.IsNullOrEmpty(rp.Name) ? string.IsNullOrEmpty(baseProduct.Name) ? rp.SKU : baseProduct.Name : rp.Name;
-                    return new ProductListViewModel.ProductViewModel
-                    {
-                        SKU = rp.SKU,
-                        Name = name,
-                        ProductId = rp.ProductId,
-                        BrandCode = brand == null ? null : brand.Code,
-                        IsVariant = rp is VariantProduct,
-                        CatalogCode = catalogCodes.ContainsKey(rp.CatalogId) ? catalogCodes[rp.CatalogId] : null,
-                        IsAvailable = availabilities.ContainsKey(rp.ProductId) && availabilities[rp.ProductId],
-                        Image = new ImageViewModel(rp.GetImage(), name),
-                        Price = new PriceViewModel(rp.PriceWithLowerQuantity, _userContextManager.DisplayTax),
-                        ShortDescription = string.IsNullOrEmpty(rp.ShortDescription) ? baseProduct.ShortDescription : rp.ShortDescription
-                    };
-                }).ToList()
+                Products = CatalogController.GetProductModels(productList.Products, availabilities, catalogCodes, _userContextManager.DisplayTax)
             };
 
             return View(model);

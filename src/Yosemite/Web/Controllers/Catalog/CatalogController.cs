@@ -365,27 +365,35 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
                 AvailablePageSizes = _yosemiteConfiguration.ProductLists.AllowedPageSizes.Cast<PageSizeElement>().Select(ps => new SelectListItem { Value = ps.Value.ToString(), Text = ps.Value.ToString(), Selected = ps.Value == productList.PageSize }).ToList(),
                 AvailableSortExpressions = sortExpressions.Select(se => new SelectListItem { Value = se.Key, Text = se.Value, Selected = se.Key == productList.SortExpression }).ToList(),
                 AvailableSortDirections = new[] { "asc", "desc" }.Select(sd => new SelectListItem { Value = sd, Text = sd, Selected = sd == productList.SortDirection }).ToList(),
-                Products = productList.Products.Select(rp =>
-                {
-                    // Same fallbacks as the product page: a variant shows its variable product's name, brand and description when it has none.
-                    BaseProduct baseProduct = rp.GetBaseProduct();
-                    Brand brand = rp.Brand ?? baseProduct.Brand;
-                    string name = string.IsNullOrEmpty(rp.Name) ? string.IsNullOrEmpty(baseProduct.Name) ? rp.SKU : baseProduct.Name : rp.Name;
-                    return new ProductListViewModel.ProductViewModel
-                    {
-                        SKU = rp.SKU,
-                        Name = name,
-                        ProductId = rp.ProductId,
-                        BrandCode = brand == null ? null : brand.Code,
-                        IsVariant = rp is VariantProduct,
-                        CatalogCode = catalogCodes.ContainsKey(rp.CatalogId) ? catalogCodes[rp.CatalogId] : null,
-                        IsAvailable = availabilities.ContainsKey(rp.ProductId) && availabilities[rp.ProductId],
-                        Image = new ImageViewModel(rp.GetImage(), name),
-                        Price = new PriceViewModel(rp.PriceWithLowerQuantity, _userContextManager.DisplayTax),
-                        ShortDescription = string.IsNullOrEmpty(rp.ShortDescription) ? baseProduct.ShortDescription : rp.ShortDescription
-                    };
-                }).ToList()
+                Products = GetProductModels(productList.Products, availabilities, catalogCodes, _userContextManager.DisplayTax)
             };
+        }
+
+        /// <summary>
+        /// The lines of a product list, as the catalog and the search show them.
+        /// </summary>
+        internal static List<ProductListViewModel.ProductViewModel> GetProductModels(IEnumerable<ReferenceProduct> products, Dictionary<Guid, bool> availabilities, Dictionary<Guid, string> catalogCodes, bool displayTax)
+        {
+            return products.Select(rp =>
+            {
+                // Same fallbacks as the product page: a variant shows its variable product's name, brand and description when it has none.
+                BaseProduct baseProduct = rp.GetBaseProduct();
+                Brand brand = rp.Brand ?? baseProduct.Brand;
+                string name = string.IsNullOrEmpty(rp.Name) ? string.IsNullOrEmpty(baseProduct.Name) ? rp.SKU : baseProduct.Name : rp.Name;
+                return new ProductListViewModel.ProductViewModel
+                {
+                    SKU = rp.SKU,
+                    Name = name,
+                    ProductId = rp.ProductId,
+                    BrandCode = brand == null ? null : brand.Code,
+                    IsVariant = rp is VariantProduct,
+                    CatalogCode = catalogCodes.ContainsKey(rp.CatalogId) ? catalogCodes[rp.CatalogId] : null,
+                    IsAvailable = availabilities.ContainsKey(rp.ProductId) && availabilities[rp.ProductId],
+                    Image = new ImageViewModel(rp.GetImage(), name),
+                    Price = new PriceViewModel(rp.PriceWithLowerQuantity, displayTax),
+                    ShortDescription = string.IsNullOrEmpty(rp.ShortDescription) ? baseProduct.ShortDescription : rp.ShortDescription
+                };
+            }).ToList();
         }
 
         #endregion
