@@ -26,9 +26,10 @@ namespace Melreza.WebStore.Yosemite.Web.Models.Checkout
 
 		public string TrackBackUrl { get; set; }
 
+		// A list, not Enumerable.Empty's read-only array: the model binder fills the collection it finds.
 		public IEnumerable<ShippingRateSelection> ShippingRateSelections
 		{
-			get { return _shippingRateSelections ?? (_shippingRateSelections = Enumerable.Empty<ShippingRateSelection>()); }
+			get { return _shippingRateSelections ?? (_shippingRateSelections = new List<ShippingRateSelection>()); }
 			set { _shippingRateSelections = value; }
 		}
 	}
