@@ -51,7 +51,7 @@ namespace Melreza.WebStore.Tests
             var manager = TestStore.New().CatalogManager;
             var tent = SampleData.Id("product", "TENT-2P");
 
-            Assert.Equal(new[] { "BAG-SLEEP", "LAMP-HEAD" }, manager.GetCrossSell(tent).Select(l => Code(l.LinkedProduct)));
+            Assert.Equal(new[] { "BAG-SLEEP", "STOVE" }, manager.GetCrossSell(tent).Select(l => Code(l.LinkedProduct)));
             Assert.Equal(new[] { "TENT-4P" }, manager.GetUpSell(tent).Select(l => Code(l.LinkedProduct)));
         }
 
