@@ -1,22 +1,6 @@
-/* The setup wizard: forms posted by Ajax (a script answer redirects, a form answer takes the place of the form),
-   links loading a form into a panel, and the progress of the store configuration polled until it is complete. */
+/* The setup wizard: the progress of the store configuration polled until it is complete (its forms and links go
+   through MVC's unobtrusive Ajax). */
 $(function () {
-    $(document).on('submit', 'form[data-setup-ajax]', function (e) {
-        var form = $(this);
-        e.preventDefault();
-        $.ajax({ url: form.attr('action'), type: 'POST', data: form.serialize() }).done(function (data, status, xhr) {
-            // jQuery has already run a script answer.
-            if (!/javascript/.test(xhr.getResponseHeader('Content-Type'))) {
-                form.replaceWith(data);
-            }
-        });
-    });
-
-    $(document).on('click', 'a[data-setup-load]', function (e) {
-        e.preventDefault();
-        $($(this).attr('data-setup-load')).load(this.href);
-    });
-
     $('[data-setup-progress]').each(function () {
         var panel = $(this);
         (function poll() {
