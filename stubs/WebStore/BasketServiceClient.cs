@@ -424,7 +424,8 @@ namespace Melreza.WebStore.Client
 
         private ICatalogServiceClient CatalogClient(StoredBasket basket)
         {
-            return (ICatalogServiceClient)new EnhancedCatalogServiceClient(new Lazy<IStoreServiceClient>(() => _storeServiceClient), new CatalogContext(basket));
+            var context = new CatalogContext { CountryId = basket.Location.CountryId, RegionId = basket.Location.RegionId, ZipCode = basket.Location.ZipCode, CurrencyId = basket.CurrencyId, CultureId = basket.CultureId };
+            return new EnhancedCatalogServiceClient(new Lazy<IStoreServiceClient>(() => _storeServiceClient), context);
         }
 
         /// <summary>
@@ -595,24 +596,6 @@ namespace Melreza.WebStore.Client
                     return 0;
                 return stock.Unlimited ? int.MaxValue : stock.Quantity ?? 0;
             }
-        }
-
-        private class CatalogContext : ICatalogContext
-        {
-            public CatalogContext(StoredBasket basket)
-            {
-                CountryId = basket.Location.CountryId;
-                RegionId = basket.Location.RegionId;
-                ZipCode = basket.Location.ZipCode;
-                CurrencyId = basket.CurrencyId;
-                CultureId = basket.CultureId;
-            }
-
-            public int? CountryId { get; private set; }
-            public Guid? RegionId { get; private set; }
-            public string ZipCode { get; private set; }
-            public int? CurrencyId { get; private set; }
-            public int? CultureId { get; private set; }
         }
     }
 }

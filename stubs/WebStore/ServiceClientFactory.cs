@@ -64,4 +64,16 @@ namespace Melreza.WebStore.Client
         int? CurrencyId { get; }
         int? CultureId { get; }
     }
+
+    /// <summary>
+    /// A catalog context given by its values, for a catalog client that does not follow a user.
+    /// </summary>
+    internal class CatalogContext : ICatalogContext
+    {
+        public int? CountryId { get; set; }
+        public Guid? RegionId { get; set; }
+        public string ZipCode { get; set; }
+        public int? CurrencyId { get; set; }
+        public int? CultureId { get; set; }
+    }
 }

@@ -61,15 +61,6 @@ namespace Melreza.WebStore.Client
             var catalogContext = new CatalogContext { CultureId = cultureLcid, CurrencyId = currencyId, CountryId = countryId };
             return (TCatalogServiceClient)_serviceClientFactory.CreateCatalogServiceClient(_storeClient, catalogContext);
         }
-
-        private class CatalogContext : ICatalogContext
-        {
-            public int? CountryId { get; set; }
-            public Guid? RegionId { get; set; }
-            public string ZipCode { get; set; }
-            public int? CurrencyId { get; set; }
-            public int? CultureId { get; set; }
-        }
     }
 
     /// <summary>
