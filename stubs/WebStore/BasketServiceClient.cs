@@ -488,13 +488,18 @@ namespace Melreza.WebStore.Client
             var price = pricing.Price(line.ProductId, line.Quantity);
             var unitPrice = price == null ? 0 : Math.Round(price.SalePriceIncludingDiscount * factor, 2);
             var unitPriceWithTaxes = price == null ? 0 : Math.Round(price.SalePriceIncludingDiscountAndTaxes * factor, 2);
-            var catalog = product == null ? null : product.Catalog ?? (product is VariantProduct && ((VariantProduct)product).VariableProduct != null ? ((VariantProduct)product).VariableProduct.Catalog : null);
+            var variable = product is VariantProduct ? ((VariantProduct)product).VariableProduct : null;
+            var catalog = product == null ? null : product.Catalog ?? (variable != null ? variable.Catalog : null);
+            // A variant takes from its variable product its name and the values it does not set itself, not its facets.
+            var ownValues = product == null || product.AttributeValues == null ? new List<AttributeValue>() : product.AttributeValues.ToList();
+            var values = variable == null || variable.AttributeValues == null ? ownValues : ownValues.Concat(variable.AttributeValues
+                .Where(av => av.Attribute != null && !av.Attribute.AllowSelection && !ownValues.Any(own => own.AttributeId == av.AttributeId)));
             return new LineItem
             {
                 ProductId = line.ProductId,
                 OrderSubsetId = basket.OrderSubsetId,
                 SKU = product == null ? null : product.SKU,
-                ProductName = product == null ? null : product.Name,
+                ProductName = product == null ? null : string.IsNullOrEmpty(product.Name) && variable != null ? variable.Name : product.Name,
                 CatalogCode = catalog == null ? null : catalog.Code,
                 CatalogName = catalog == null ? null : catalog.Name,
                 Quantity = line.Quantity,
@@ -502,7 +507,7 @@ namespace Melreza.WebStore.Client
                 UnitPriceIncludingUnitDiscountAndUnitTaxesConsideringUnitDiscount = unitPriceWithTaxes,
                 TotalIncludingDiscount = unitPrice * line.Quantity,
                 TotalIncludingDiscountAndTaxesConsideringUnitDiscount = unitPriceWithTaxes * line.Quantity,
-                ProductDetails = (product == null || product.AttributeValues == null ? Enumerable.Empty<AttributeValue>() : product.AttributeValues).Where(av => av.Attribute != null).Select(av => new ProductDetail
+                ProductDetails = values.Where(av => av.Attribute != null).Select(av => new ProductDetail
                 {
                     Code = av.Attribute.Code,
                     Type = av.Attribute.AttributeTypeCode,

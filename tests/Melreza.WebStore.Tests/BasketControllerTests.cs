@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Web.Mvc;
+using Melreza.WebStore.Client.Server;
 using Melreza.WebStore.Yosemite.Web.Controllers.Basket;
 using Melreza.WebStore.Yosemite.Web.Models.Basket;
 using Xunit;
@@ -29,6 +30,11 @@ namespace Melreza.WebStore.Tests
             basket = shopper.Basket.Basket;
             Assert.True(model.DisplayTax);
             Assert.Equal(basket.OrderSubsets.Single().LineItems.Single().TotalIncludingDiscountAndTaxesConsideringUnitDiscount, model.OrderSubSets.Single().LineItems.Single().LineItemTotal);
+
+            // A variant's line is named (here in French, France's culture) and pictured as its variable product, with its own size.
+            shopper.Basket.AddProduct(SampleData.Id("product", "JACKET-S"), 1);
+            var jacket = ((BasketViewModel)((PartialViewResult)controller.Get(true, null)).Model).OrderSubSets.Single().LineItems.Single(li => li.SKU == "JACKET-S");
+            Assert.Equal(new object[] { "Veste de pluie", true, "SIZE: S" }, new object[] { jacket.Name, jacket.Image != null, string.Join(", ", jacket.ProductDetails.Select(pd => pd.Name + ": " + pd.Value)) });
         }
     }
 }

@@ -148,7 +148,7 @@ namespace Melreza.WebStore.Tests
     {
         /// <summary>
         /// Signs a new account in, chooses a new seller and store, starts the configuration and follows GetProgress to its
-        /// end; answers the user token and the last progress (complete, progress, message).
+        /// end, then opens Summary; answers the user token and the last progress (complete with Summary shown, progress, message).
         /// </summary>
         public Tuple<string, bool, double, string> Start(string siteFolder)
         {
@@ -167,7 +167,9 @@ namespace Melreza.WebStore.Tests
                 Thread.Sleep(200);
             }
 
-            return Tuple.Create(context.Request.Cookies.Get("Setup-UserToken").Value, progress.Complete, progress.Progress, progress.Message);
+            // Summary opens before the application restarts on the new web.config.
+            var summary = client.Call(context, null, c => c.Summary());
+            return Tuple.Create(context.Request.Cookies.Get("Setup-UserToken").Value, progress.Complete && summary is ViewResult, progress.Progress, progress.Message);
         }
     }
 
@@ -269,7 +271,8 @@ namespace Melreza.WebStore.Tests
             Assert.IsType<ViewResult>(_client.Call(context, unknown, c => (controller = c).Configuration(unknown)));
             Assert.Equal(SetupTexts.ConfigurationInvalidStoreIdErrorMessage, controller.ModelState["StoreId"].Errors.Single().ErrorMessage);
 
-            var existing = new ConfigurationViewModel { SellerExists = true, Seller = "EXISTING", StoreId = store, Configuration = StoreConfiguration.Blank, Theme = "Default" };
+            // The form's empty first configuration: an existing store needs none.
+            var existing = new ConfigurationViewModel { SellerExists = true, Seller = "EXISTING", StoreId = store, Theme = "Default" };
             Assert.IsType<RedirectToRouteResult>(_client.Call(context, existing, c => c.Configuration(existing)));
         }
 

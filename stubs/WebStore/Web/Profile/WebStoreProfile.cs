@@ -1,6 +1,9 @@
 /* Stands in for the store server client library's profile (Melreza.WebStore.Client.Web.Profile.WebStoreProfile): the
    names and addresses of a customer; its values go through the profile provider (WebStoreProfileProvider). */
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Web;
 using System.Web.Profile;
 using Melreza.WebStore.Client.Server;
 using Melreza.WebStore.Services.Contract.Data.Customer;
@@ -29,7 +32,8 @@ namespace Melreza.WebStore.Client.Web.Profile
 
         /// <summary>
         /// The customer's addresses as the store keeps them: an address added or removed here is added to or removed
-        /// from the customer's account at once.
+        /// from the customer's account at once. Each carries the names of its country and region in the culture of the
+        /// request's route, the shopper's (the store's default one when the route has none it knows).
         /// </summary>
         public IList<Address> Addresses
         {
@@ -38,7 +42,21 @@ namespace Melreza.WebStore.Client.Web.Profile
                 lock (CustomerStore.SyncRoot)
                 {
                     var customer = CustomerStore.Find(UserName);
-                    return customer == null ? new List<Address>() : customer.Addresses;
+                    if (customer == null)
+                    {
+                        return new List<Address>();
+                    }
+
+                    var store = new StoreServiceClient();
+                    var route = HttpContext.Current == null ? null : HttpContext.Current.Request.RequestContext.RouteData.Values["culture"] as string;
+                    int cultureId = store.GetContext().AvailableCultures.Where(c => string.Equals(c.NetName, route, StringComparison.OrdinalIgnoreCase)).Select(c => c.LCID).FirstOrDefault();
+                    foreach (var address in customer.Addresses)
+                    {
+                        address.CountryName = store.GetAllCountries(cultureId).Where(c => c.CountryId == address.CountryId).Select(c => c.Name).FirstOrDefault();
+                        address.RegionName = address.RegionId == null ? null : store.GetRegions(address.CountryId, cultureId).Where(r => r.RegionId == address.RegionId).Select(r => r.Name).FirstOrDefault();
+                    }
+
+                    return customer.Addresses;
                 }
             }
         }

@@ -277,7 +277,8 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
         [HttpGet]
         public ActionResult Summary()
         {
-            if (!_setupConfigurationHelper.IsConfigured)
+            // Until the application restarts on the web.config just written, only the configurator knows it is done.
+            if (!_setupConfigurationHelper.IsConfigured && (_storeConfigurator.Progress == null || !_storeConfigurator.Progress.Complete))
             {
                 return RedirectToAction("Index", "Setup");
             }
@@ -465,8 +466,8 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
                     ConfigurationOption.StoreId = model.StoreId;
                     ConfigurationOption.StoreCode = model.NewStore;
                     ConfigurationOption.Theme = model.Theme;
-                    ConfigurationOption.Configuration = model.Configuration.Value;
-                    if (model.Configuration.Value == StoreConfiguration.PreConfigured)
+                    ConfigurationOption.Configuration = model.Configuration.GetValueOrDefault();
+                    if (model.Configuration == StoreConfiguration.PreConfigured)
                     {
                         ConfigurationOption.Options["IncludeOrders"] = model.SampleCustomersAndOrders;
                     }
