@@ -107,6 +107,22 @@ namespace Melreza.WebStore.Client
         }
 
         /// <summary>
+        /// The name of a country in the culture, as the addresses of orders and profiles carry it.
+        /// </summary>
+        internal static string CountryName(IStoreServiceClient store, int countryId, int cultureId)
+        {
+            return store.GetAllCountries(cultureId).Where(c => c.CountryId == countryId).Select(c => c.Name).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The name of a region of the country in the culture; none without a region.
+        /// </summary>
+        internal static string RegionName(IStoreServiceClient store, int countryId, Guid? regionId, int cultureId)
+        {
+            return regionId == null ? null : store.GetRegions(countryId, cultureId).Where(r => r.RegionId == regionId).Select(r => r.Name).FirstOrDefault();
+        }
+
+        /// <summary>
         /// Sends nothing out: keeps the mail in <see cref="SentMails"/> and traces it.
         /// </summary>
         public void SendMail(MailAddress to, string templateCode, object model, int cultureId)

@@ -52,8 +52,8 @@ namespace Melreza.WebStore.Client.Web.Profile
                     int cultureId = store.GetContext().AvailableCultures.Where(c => string.Equals(c.NetName, route, StringComparison.OrdinalIgnoreCase)).Select(c => c.LCID).FirstOrDefault();
                     foreach (var address in customer.Addresses)
                     {
-                        address.CountryName = store.GetAllCountries(cultureId).Where(c => c.CountryId == address.CountryId).Select(c => c.Name).FirstOrDefault();
-                        address.RegionName = address.RegionId == null ? null : store.GetRegions(address.CountryId, cultureId).Where(r => r.RegionId == address.RegionId).Select(r => r.Name).FirstOrDefault();
+                        address.CountryName = StoreServiceClient.CountryName(store, address.CountryId, cultureId);
+                        address.RegionName = StoreServiceClient.RegionName(store, address.CountryId, address.RegionId, cultureId);
                     }
 
                     return customer.Addresses;
