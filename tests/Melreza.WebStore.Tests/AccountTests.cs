@@ -39,16 +39,19 @@ namespace Melreza.WebStore.Tests
         }
 
         [Fact]
-        public void ANewProfileHasNoGenderNorBirthDateAndKeepsItsAddressesWithoutSaving()
+        public void ANewProfileHasNoGenderNorBirthDateAndKeepsItsAddressesOnceSaved()
         {
             var profile = (YosemiteProfile)Create("bob@example.com").Profile;
             Assert.Equal(0, profile.GenderId);
             Assert.Null(profile.BirthDate);
 
             profile.Addresses.Add(new Address { AddressId = Guid.NewGuid(), Line1 = "1 Main St" });
-            var addresses = SignedIn("bob@example.com").User.Profile.Addresses;
-            Assert.Equal("1 Main St", addresses.Single().Line1);
-            addresses.Remove(addresses.Single());
+            Assert.Empty(SignedIn("bob@example.com").User.Profile.Addresses);
+            profile.Save();
+            var user = SignedIn("bob@example.com").User;
+            Assert.Equal("1 Main St", user.Profile.Addresses.Single().Line1);
+            user.Profile.Addresses.Remove(user.Profile.Addresses.Single());
+            Membership.UpdateUser(user);
             Assert.Empty(SignedIn("bob@example.com").User.Profile.Addresses);
         }
 

@@ -8,15 +8,15 @@ namespace Melreza.WebStore.Tests
 {
     public class ObjectCacheManagerTests
     {
-        /// <summary>A memory cache that shows the policy each item is added with.</summary>
+        /// <summary>A memory cache that shows the policy each item is stored with.</summary>
         private class PolicyCache : MemoryCache
         {
             public CacheItemPolicy LastPolicy;
             public PolicyCache() : base("policies") { }
-            public override object AddOrGetExisting(string key, object value, CacheItemPolicy policy, string regionName = null)
+            public override void Set(string key, object value, CacheItemPolicy policy, string regionName = null)
             {
                 LastPolicy = policy;
-                return base.AddOrGetExisting(key, value, policy, regionName);
+                base.Set(key, value, policy, regionName);
             }
         }
 
@@ -41,7 +41,7 @@ namespace Melreza.WebStore.Tests
         }
 
         [Fact]
-        public void AValueIsMadeOncePerKeyAndNullOrResetDropsIt()
+        public void AValueIsMadeOncePerKeyReplacedWhenSetAndDroppedByNullOrReset()
         {
             var cache = TestStore.New().Cache;
             int made = 0;
@@ -49,6 +49,8 @@ namespace Melreza.WebStore.Tests
 
             Assert.Equal("value 1", cache.GetOrAdd(make, "key"));
             Assert.Equal("value 1", cache.GetOrAdd(make, "key"));
+            cache.Set("value set", "key");
+            Assert.Equal("value set", cache.GetOrAdd(make, "key"));
             cache.Set(null, "key");
             Assert.Equal("value 2", cache.GetOrAdd(make, "key"));
             cache.Reset();

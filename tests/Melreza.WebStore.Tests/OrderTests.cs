@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
+using System.Web.Mvc;
 using Melreza.WebStore.Services.Contract.Data.Store;
+using Melreza.WebStore.Yosemite.Web.Controllers;
+using Melreza.WebStore.Yosemite.Web.Models.Analytics;
 using Xunit;
 
 namespace Melreza.WebStore.Tests
@@ -31,7 +36,8 @@ namespace Melreza.WebStore.Tests
 
             var orders = BasketTests.Request("pages@example.com").Orders;
             Assert.Equal(second.OrderNumber, orders.GetLastOrder().OrderNumber);
-            Assert.Equal(first.OrderNumber, BasketTests.Request("pages@example.com").Orders.GetOrders(1, 1).Orders.Single().OrderNumber);
+            Assert.Equal(second.OrderNumber, orders.GetOrders(1, 0).Orders.Single().OrderNumber);
+            Assert.Equal(first.OrderNumber, orders.GetOrders(1, 1).Orders.Single().OrderNumber);
             Assert.Null(BasketTests.Request("other@example.com").Orders.GetOrder(first.OrderNumber));
         }
 
@@ -41,6 +47,26 @@ namespace Melreza.WebStore.Tests
             var order = Order("status@example.com");
             BasketTests.Request("status@example.com").Orders.UpdateOrderStatus(order.OrderId, OrderStatus.Approved);
             Assert.Equal(OrderStatus.Approved, BasketTests.Request("status@example.com").Orders.GetOrder(order.OrderNumber).Status);
+        }
+
+        [Fact]
+        public void AnOrderIsTrackedWithItsAmountsWrittenWithADotWhateverTheCulture()
+        {
+            var order = Order("tracking@example.com");
+            var shopper = BasketTests.Request("tracking@example.com");
+            var controller = new AnalyticsController(shopper.UserContext, shopper.Notifier, TestConfig.Yosemite(), shopper.Orders, shopper.Catalog);
+
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                var model = (OrderTrackingViewModel)((PartialViewResult)controller.OrderTracking(order.OrderNumber)).Model;
+                Assert.Equal(new[] { "403.90", "5.90", "199.00" }, new[] { model.OrderTotal, model.ShippingTotal, model.Items.Single().UnitPrice });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         private static Order Order(string username)

@@ -29,6 +29,11 @@ namespace Melreza.WebStore.Tests
             {
                 return null;
             }
+
+            public void Confirm(Order order)
+            {
+                SendOrderConfirmationEmail(order);
+            }
         }
 
         private static T Controller<T>(BasketTests.Shopper shopper) where T : BasePaymentController
@@ -59,6 +64,23 @@ namespace Melreza.WebStore.Tests
             Assert.Equal(BasketTests.Tent, order.OrderSubsets.Single().LineItems.Single().ProductId);
             Assert.Null(BasketTests.Request(null, "cheque").Basket.Basket);
             Assert.Contains(StoreServiceClient.SentMails, m => m.TemplateCode == "ORDERCONFIRMATION" && m.To.Address == "ann@example.com" && m.Model.GetType().GetProperty("Order").GetValue(m.Model) == order);
+        }
+
+        [Fact]
+        public void AnAnonymousOrderWithOnlyABillingAddressAndAProductInTwoLinesIsConfirmedToTheBillingAddress()
+        {
+            var tent = new LineItem { ProductId = BasketTests.Tent, SKU = "TENT-2P", CatalogCode = "CAMPING", Quantity = 1 };
+            var order = new Order
+            {
+                OrderNumber = 4242,
+                IsAnonymousUser = true,
+                BillingAddress = new OrderAddress { FirstName = "Ida", LastName = "Moss", EmailAddress = "ida@example.com", AdditionalData = new List<AdditionalDataItem> { new AdditionalDataItem { Code = "gender", Value = (byte)2 } } },
+                OrderSubsets = new[] { new OrderSubset { LineItems = new[] { tent } }, new OrderSubset { LineItems = new[] { tent } } }
+            };
+
+            Controller<CardController>(BasketTests.Request(null, "billing-only")).Confirm(order);
+
+            Assert.Contains(StoreServiceClient.SentMails, m => m.TemplateCode == "ORDERCONFIRMATION" && m.To.Address == "ida@example.com" && m.Model.GetType().GetProperty("Order").GetValue(m.Model) == order);
         }
 
         [Fact]

@@ -68,6 +68,18 @@ namespace Melreza.WebStore.Tests
         }
 
         [Fact]
+        public void CatalogFilterOfTheWholeListKeepsTheProductsOfThatCatalogOnly()
+        {
+            var store = TestStore.New();
+            var catalogClient = new EnhancedCatalogServiceClient(new Lazy<IStoreServiceClient>(() => store.StoreClient), store.UserContextManager);
+            Func<ProductListManager> all = () => new ProductListManager(TestConfig.Yosemite(), store.UserContextManager, catalogClient, new FilterManager(store.Cache, store.UserContextManager, catalogClient), store.Cache);
+            List<object> models;
+
+            Assert.Equal(new[] { "LAMP-HEAD", "MUG" }, Skus(Build(all(), "name", "desc", null, -1, "{\"catalog\":\"TRAVEL\"}", out models)));
+            Assert.Empty(Build(all(), "name", "desc", null, -1, "{\"catalog\":\"CAMP\"}", out models).Products);
+        }
+
+        [Fact]
         public void PriceFilterKeepsPricesInRangeOrAVariantOfTheSameProductInRange()
         {
             List<object> models;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Web.Mvc;
 using Melreza.WebStore.Services.Contract.Data.Store;
@@ -34,7 +35,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
 
         private string FormatPrice(decimal price)
         {
-            return decimal.Round(price, 2, MidpointRounding.ToEven).ToString().Replace(",", string.Empty);
+            return decimal.Round(price, 2, MidpointRounding.ToEven).ToString(CultureInfo.InvariantCulture).Replace(",", string.Empty);
         }
 
         private string FormatProductDetails(LineItem lineItem)

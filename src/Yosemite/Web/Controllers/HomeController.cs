@@ -62,11 +62,12 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers
             Melreza.WebStore.Client.Catalog catalog = _catalogManager.GetCatalogs().FirstOrDefault(c => c.CatalogId == _userContextManager.CatalogId);
             if (catalog != null)
             {
+                // As in the menu, a product without a reference product (a variable product with no
+                // default variant) is not shown.
                 return _catalogManager.GetHomeProducts()
+                    .Where(p => p.GetReferenceProduct() != null)
                     .Select(p =>
                 {
-                    // Unlike the menu, this does not check for a null reference product. A home
-                    // product without one throws.
                     ReferenceProduct product = p.GetReferenceProduct();
                     Brand brand = product.Brand ?? p.Brand;
                     var productName = string.IsNullOrEmpty(product.Name) ?

@@ -12,6 +12,8 @@ namespace Melreza.WebStore.Client.Web.Profile
 {
     public class WebStoreProfile : ProfileBase
     {
+        private List<Address> _addresses;
+
         public string FirstName
         {
             get { return (string)GetPropertyValue("FirstName"); }
@@ -31,8 +33,8 @@ namespace Melreza.WebStore.Client.Web.Profile
         }
 
         /// <summary>
-        /// The customer's addresses as the store keeps them: an address added or removed here is added to or removed
-        /// from the customer's account at once. Each carries the names of its country and region in the culture of the
+        /// The customer's addresses: an address added or removed here is added to or removed from the customer's
+        /// account when the profile is saved. Each carries the names of its country and region in the culture of the
         /// request's route, the shopper's (the store's default one when the route has none it knows).
         /// </summary>
         public IList<Address> Addresses
@@ -50,15 +52,33 @@ namespace Melreza.WebStore.Client.Web.Profile
                     var store = new StoreServiceClient();
                     var route = HttpContext.Current == null ? null : HttpContext.Current.Request.RequestContext.RouteData.Values["culture"] as string;
                     int cultureId = store.GetContext().AvailableCultures.Where(c => string.Equals(c.NetName, route, StringComparison.OrdinalIgnoreCase)).Select(c => c.LCID).FirstOrDefault();
-                    foreach (var address in customer.Addresses)
+                    if (_addresses == null)
+                    {
+                        _addresses = customer.Addresses.ToList();
+                    }
+                    foreach (var address in _addresses)
                     {
                         address.CountryName = StoreServiceClient.CountryName(store, address.CountryId, cultureId);
                         address.RegionName = StoreServiceClient.RegionName(store, address.CountryId, address.RegionId, cultureId);
                     }
 
-                    return customer.Addresses;
+                    return _addresses;
                 }
             }
+        }
+
+        public override void Save()
+        {
+            lock (CustomerStore.SyncRoot)
+            {
+                var customer = CustomerStore.Find(UserName);
+                if (customer != null && _addresses != null)
+                {
+                    customer.Addresses.Clear();
+                    customer.Addresses.AddRange(_addresses);
+                }
+            }
+            base.Save();
         }
     }
 }

@@ -205,7 +205,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 						{
 							SignIn(user, model.RememberMe);
 							var loginPageElement = _yosemiteConfiguration.Analytics.VirtualPages.Cast<PageElement>().FirstOrDefault(vp => vp.On.Equals(LoginVirtualPageOn, StringComparison.OrdinalIgnoreCase));
-							if (!string.IsNullOrEmpty(model.ReturnUrl))
+							if (Url.IsLocalUrl(model.ReturnUrl))
 							{
 								if (!string.Equals(model.ReturnUrl, Url.Action("Index", "Checkout"), StringComparison.OrdinalIgnoreCase) || loginPageElement == null)
 								{
@@ -356,7 +356,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 		public ActionResult LogOut(string returnUrl)
 		{
 			SignOut();
-			if (string.IsNullOrEmpty(returnUrl))
+			if (!Url.IsLocalUrl(returnUrl))
 			{
 				return RedirectToAction("Index", "Home");
 			}
@@ -425,7 +425,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 						};
 						_storeServiceClient.SendMail(new MailAddress(user.Email), te.Code, templateData, _userContextManager.CultureId);
 					}
-					if (!string.IsNullOrEmpty(model.ReturnUrl))
+					if (Url.IsLocalUrl(model.ReturnUrl))
 					{
 						if (!string.Equals(model.ReturnUrl, Url.Action("Index", "Checkout"), StringComparison.OrdinalIgnoreCase))
 						{
@@ -487,7 +487,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 
 						_storeServiceClient.SendMail(new MailAddress(user.Email), te.Code, templateData, _userContextManager.CultureId);
 					}
-					if (!string.IsNullOrEmpty(model.ReturnUrl))
+					if (Url.IsLocalUrl(model.ReturnUrl))
 					{
 						return JavascriptRedirect(model.ReturnUrl);
 					}
@@ -653,7 +653,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 		/// Deletes the account of the current user.
 		/// </summary>
 		/// <returns>The redirect to Home.Index.</returns>
-		[Authorize, HttpGet]
+		[Authorize, HttpPost, ValidateAntiForgeryToken]
 		public ActionResult Delete()
 		{
 			SignOut();
@@ -864,6 +864,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 			else
 			{
 				_userContextManager.User.Profile.Addresses.Remove(address);
+				Membership.UpdateUser(_userContextManager.User);
 				_notifier.Notify(NotificationType.Confirmation, Yosemite.Web.Resources.Controllers.AccountController.AddressDeletionConfirmationMessage);
 			}
 			return RedirectToAction("Index", "Account");

@@ -883,6 +883,10 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
         public ActionResult ProductDefinition(Guid orderSubsetId, Guid productId, int quantity, string path)
         {
             ReferenceProduct referenceProduct = _catalogManager.GetProduct(productId);
+            if (referenceProduct == null)
+            {
+                return HttpNotFound();
+            }
             // Reached by POST with the product id, so the previous product id is set to this same
             // product; the SEO data is built without an ancestor.
             ProductSEOViewModel productSEO = _seoManager.GetProductSEO(referenceProduct, null);
@@ -904,6 +908,10 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
         public ActionResult ProductDefinition(string catalogCode, string sku, int? quantity, Guid? orderSubsetId, Guid? previousProductId, string path)
         {
             ReferenceProduct referenceProduct = _catalogManager.GetProduct(catalogCode, sku);
+            if (referenceProduct == null)
+            {
+                return HttpNotFound();
+            }
             ProductSEOViewModel productSEO = _seoManager.GetProductSEO(referenceProduct, null);
             return ProductDefinition(referenceProduct, orderSubsetId, previousProductId, quantity, path, productSEO.SchemaOrg);
         }

@@ -108,7 +108,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Payment
                 {
                     LastName = address.LastName,
                     FirstName = address.FirstName,
-                    Email = email = order.ShippingAddress.EmailAddress,
+                    Email = email = (order.ShippingAddress ?? address).EmailAddress,
                     Gender = Genders.Find(address.AdditionalData.Get<byte>("gender")).Name
                 };
             }
@@ -140,9 +140,10 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Payment
                 string email;
                 object model = GetCustomerModel(order, out email);
                 //With the following lambda expression, we convert the line items of all the order subsets
-                //into a dictionary mapping each product id to the URL of its product page
+                //into a dictionary mapping each product id (once, whatever its line count) to the URL of its product page
                 var lineItems = order.OrderSubsets.SelectMany(os => os.LineItems)
                     .Where(li => li.ProductId.HasValue)
+                    .GroupBy(li => li.ProductId.Value).Select(g => g.First())
                     .ToDictionary(li => li.ProductId.Value.ToString(), li => Url.Action("Product", "Catalog", new { catalogCode = li.CatalogCode, sku = li.SKU }, Request.Url.Scheme));
                 //Prepare the object that will replace the template one
                 var orderConfirmationObject = new
@@ -172,8 +173,8 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Payment
                 string email;
                 object model = GetCustomerModel(order, out email);
                 //Prepare the object that will replace the template one
-                var orderConfirmationObject = new { Customer = model, StoreName = Branding.StoreName, OrderNumber = order.OrderNumber };
-                _storeServiceClient.SendMail(new MailAddress(email), emailTemplate.Code, orderConfirmationObject, order.CultureId);
+                var orderConfirmationObject = new { Customer = model, StoreName = Branding.StoreName, OrderNumber = order.OrderNumber, Amount = amount, CurrencyId = currencyId };
+                _storeServiceClient.SendMail(new MailAddress(email), emailTemplate.Code, orderConfirmationObject, cultureId);
             }
         }
 

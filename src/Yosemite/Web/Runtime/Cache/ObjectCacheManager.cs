@@ -91,9 +91,8 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Cache
                 Cache.Remove(cacheKey);
                 return;
             }
-            // Add does not overwrite an existing entry, so a live value under the same key is kept
-            // and the new one is dropped.
-            Cache.Add(cacheKey, value, GetCacheItemPolicy());
+            // Set replaces a live value under the same key.
+            Cache.Set(cacheKey, value, GetCacheItemPolicy());
         }
 
         protected override object Get(string cacheKey)

@@ -20,8 +20,8 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers {
     private readonly string _filePath;
     private readonly ReaderWriterLockSlim _lock;
     /// <summary>
-    /// Holds every contact in memory. Reads take _lock for reading; changes take it for writing and
-    /// then rewrite the file.
+    /// Holds every contact in memory. Reads take _lock for reading; changes take it for writing, check
+    /// the list under it and then rewrite the file.
     /// </summary>
     private List<ContactInformation> _contacts;
 
@@ -31,7 +31,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers {
 
     public LocalFileNewsletterManager(string filePath) {
       this._filePath = filePath;
-      this._lock = new ReaderWriterLockSlim();
+      this._lock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
       this.ReadContacts();
     }
 
@@ -45,15 +45,14 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers {
     }
 
     public NewsletterSubscriptionStatus Subscribe(string emailAddress, string firstName, string lastName) {
-      // IsSubscribed takes the read lock itself, so it is called before the write lock is entered.
-      // The lock is created without recursion support, so calling it inside the write lock would
-      // throw.
-      if (this.IsSubscribed(emailAddress)) {
-        return NewsletterSubscriptionStatus.AlreadySubscribed;
-      }
-
+      // IsSubscribed takes the read lock itself; the lock supports recursion, so it is called inside
+      // the write lock, and no other change comes between the check and the write.
       this._lock.EnterWriteLock();
       try {
+        if (this.IsSubscribed(emailAddress)) {
+          return NewsletterSubscriptionStatus.AlreadySubscribed;
+        }
+
         this._contacts.Add(new ContactInformation { Email = emailAddress, FirstName = firstName, LastName = lastName });
         this.WriteContacts();
         return NewsletterSubscriptionStatus.OK;
@@ -63,14 +62,14 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers {
     }
 
     public NewsletterUnsubscriptionStatus Unsubscribe(string emailAddress) {
-      if (!this.IsSubscribed(emailAddress)) {
-        return NewsletterUnsubscriptionStatus.UnknownEmailAddress;
-      }
-
       this._lock.EnterWriteLock();
       try {
-        // First throws if no contact matches. The IsSubscribed check above is what keeps the list
-        // from being empty of this address here.
+        if (!this.IsSubscribed(emailAddress)) {
+          return NewsletterUnsubscriptionStatus.UnknownEmailAddress;
+        }
+
+        // First throws if no contact matches. The IsSubscribed check above, under the same write
+        // lock, is what keeps the list from being empty of this address here.
         var contact = this._contacts.First(c => string.Equals(c.Email, emailAddress, System.StringComparison.OrdinalIgnoreCase));
         this._contacts.Remove(contact);
         this.WriteContacts();
@@ -81,15 +80,15 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers {
     }
 
     public NewsletterUpdatingStatus UpdateSubscriber(string oldEmailAddress, string newEmailAddress, string firstName, string lastName) {
-      if (!this.IsSubscribed(oldEmailAddress)) {
-        return NewsletterUpdatingStatus.UnknownEmailAddress;
-      }
-      if (!string.Equals(oldEmailAddress, newEmailAddress, System.StringComparison.OrdinalIgnoreCase) && this.IsSubscribed(newEmailAddress)) {
-        return NewsletterUpdatingStatus.AlreadySubscribed;
-      }
-
       this._lock.EnterWriteLock();
       try {
+        if (!this.IsSubscribed(oldEmailAddress)) {
+          return NewsletterUpdatingStatus.UnknownEmailAddress;
+        }
+        if (!string.Equals(oldEmailAddress, newEmailAddress, System.StringComparison.OrdinalIgnoreCase) && this.IsSubscribed(newEmailAddress)) {
+          return NewsletterUpdatingStatus.AlreadySubscribed;
+        }
+
         var contact = this._contacts.First(c => string.Equals(c.Email, oldEmailAddress, System.StringComparison.OrdinalIgnoreCase));
         // The entry is edited in place, so only the matched contact changes before the whole list
         // is written back.

@@ -49,9 +49,8 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         
         public OrderList GetOrders(int limit, int page)
         {
-            // The key holds neither limit, page nor user name, so whichever page is cached first
-            // is returned for every later call with other arguments.
-            return _cacheManager.GetOrAdd(() => _orderServiceClient.GetOrders(_userContextManager.Username, OrderSortExpression.CreationDate, OrderSortDirection.Desc, limit, page, false, false), new[] { "OrderList" });
+            // The key holds the limit and page, so each page is fetched once per request.
+            return _cacheManager.GetOrAdd(() => _orderServiceClient.GetOrders(_userContextManager.Username, OrderSortExpression.CreationDate, OrderSortDirection.Desc, limit, page, false, false), new[] { "OrderList", limit.ToString(), page.ToString() });
         }
 
         /// <summary>

@@ -77,16 +77,17 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
                 IEnumerable<DataStoreConfiguration> configurations = GetConfigurations(dataStoreConfiguration);
                 Action<IEnumerable<DataStoreConfiguration>> strategyAction = GetStrategy(strategy);
 
-                // This check is only for logging. TryEnter below is what actually waits for the
-                // running preload.
-                if (Monitor.IsEntered(_lock))
+                // This first try only tells whether another preload holds the lock, for logging. The
+                // TryEnter below is what actually waits for the running preload.
+                bool entered = Monitor.TryEnter(_lock);
+                if (!entered)
                 {
                     _logger.Log(LogLevel.Information, String.Format("Preload is running, waiting for completion. strategy : '{0}', dataStoreConfiguration : '{1}'", strategy, dataStoreConfiguration));
                 }
 
                 // A run that is queued behind another one waits at most five minutes and is then
                 // dropped, not retried.
-                if (!Monitor.TryEnter(_lock, TimeSpan.FromMinutes(5)))
+                if (!entered && !Monitor.TryEnter(_lock, TimeSpan.FromMinutes(5)))
                 {
                     _logger.Log(LogLevel.Information, String.Format("Preload is running for more than 5 minutes. The operation has been aborted. strategy : '{0}', dataStoreConfiguration : '{1}'", strategy, dataStoreConfiguration));
                     return;
@@ -171,17 +172,26 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             // not completion order. A non-success status makes GetResponse throw, and HitAction
             // logs that.
             hitNumber = Interlocked.Increment(ref _hitCount);
-            using (HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse())
+            try
             {
-                sw.Stop();
-                _logger.Log(LogLevel.Verbose, String.Format("The hit #{4} '{1}' has been successfully loaded in {3:N0} ms. configuration : {0}, statusCode : {2}", configuration, url, httpResponse.StatusCode, sw.ElapsedMilliseconds, hitNumber));
+                using (HttpWebResponse httpResponse = (HttpWebResponse)httpRequest.GetResponse())
+                {
+                    sw.Stop();
+                    _logger.Log(LogLevel.Verbose, String.Format("The hit #{4} '{1}' has been successfully loaded in {3:N0} ms. configuration : {0}, statusCode : {2}", configuration, url, httpResponse.StatusCode, sw.ElapsedMilliseconds, hitNumber));
+                }
+            }
+            catch (WebException e) when (e.Response != null)
+            {
+                // The error response still holds its connection until it is closed.
+                e.Response.Close();
+                throw;
             }
         }
 
         /// <summary>
         /// UrlHelper needs HttpContext.Current, which is null on worker threads. The stored request
-        /// context is installed only for this call and then removed again, so a thread that already
-        /// had a context keeps it.
+        /// context is installed only for this call and then removed again, also when the call throws,
+        /// so a thread that already had a context keeps it.
         /// </summary>
         private string GetUrl(string controller, string action, RouteValueDictionary routeValues)
         {
@@ -196,14 +206,17 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             }
             // Passing a protocol and host makes the helper return an absolute URL that WebRequest
             // can open.
-            string url = _urlHelper.Action(action, controller, routeValues, _contextInfo.Protocol, _contextInfo.Host);
-
-            if (!contextWasSet)
+            try
             {
-                HttpContext.Current = null;
+                return _urlHelper.Action(action, controller, routeValues, _contextInfo.Protocol, _contextInfo.Host);
             }
-
-            return url;
+            finally
+            {
+                if (!contextWasSet)
+                {
+                    HttpContext.Current = null;
+                }
+            }
         }
 
         /// <summary>

@@ -311,7 +311,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 				checkedPageSize = pageSize.Value;
 			}
 
-			page = page ?? 1;
+			page = Math.Max(page ?? 1, 1);
 
 			// -1 means show everything: page 1 with Int32.MaxValue as the size, so the Skip below
 			// is 0 and cannot overflow.

@@ -56,6 +56,11 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.UserContext
             if (value is TValue)
                 return (TValue)value;
 
+            // The JSON round trip gives back strings and dictionaries (a Guid, an object): they are
+            // converted to the type asked for.
+            if (value != null)
+                return _serializer.ConvertToType<TValue>(value);
+
             return valueProvider();
         }
 
@@ -92,15 +97,23 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.UserContext
             if (string.IsNullOrEmpty(serializedValue))
                 return new Dictionary<string, object>();
 
-            byte[] zippedSerializedValue = Convert.FromBase64String(serializedValue);
-            using (var sourceStream = new MemoryStream(zippedSerializedValue))
-            using (var gZipStream = new GZipStream(sourceStream, CompressionMode.Decompress))
-            using (var reader = new StreamReader(gZipStream))
+            try
             {
-                string jsonValue = ReadToEnd(reader, _serializer.MaxJsonLength);
+                byte[] zippedSerializedValue = Convert.FromBase64String(serializedValue);
+                using (var sourceStream = new MemoryStream(zippedSerializedValue))
+                using (var gZipStream = new GZipStream(sourceStream, CompressionMode.Decompress))
+                using (var reader = new StreamReader(gZipStream))
+                {
+                    string jsonValue = ReadToEnd(reader, _serializer.MaxJsonLength);
 
-                return _serializer.Deserialize<IDictionary<string, object>>(jsonValue) ??
-                    new Dictionary<string, object>();
+                    return _serializer.Deserialize<IDictionary<string, object>>(jsonValue) ??
+                        new Dictionary<string, object>();
+                }
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidDataException || e is ArgumentException || e is InvalidOperationException)
+            {
+                // A cookie that cannot be read (truncated or edited) counts as no context.
+                return new Dictionary<string, object>();
             }
         }
 

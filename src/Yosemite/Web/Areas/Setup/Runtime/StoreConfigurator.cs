@@ -35,9 +35,13 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime
 
         /// <summary>
         /// Each call replaces Progress, so a poller holding the old object sees no further updates.
+        /// A call while a run is in progress (a reloaded Start page) leaves that run as it is.
         /// </summary>
         public void Start(ConfigurationOption option, String userToken, Int32 cultureId)
         {
+            if (_progress != null && !_progress.Complete && !_progress.Error)
+                return;
+
             _progress = new ConfigurationProgress();
             _option = option;
             _userToken = userToken;

@@ -66,7 +66,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers.Filters {
     public override Expression<Func<ReferenceProduct, bool>> GetCondition() {
       // The lambda captures the field, so the catalog in use is the one set when the query runs,
       // not when the condition was built.
-      return rp => rp.Catalog.Code.Contains(_catalog);
+      return rp => rp.Catalog.Code == _catalog;
     }
   }
 }
