@@ -110,7 +110,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.UserContext
                         new Dictionary<string, object>();
                 }
             }
-            catch (Exception e) when (e is FormatException || e is InvalidDataException || e is ArgumentException || e is InvalidOperationException)
+            catch (Exception e) when (e is FormatException || e is IOException || e is ArgumentException || e is InvalidOperationException)
             {
                 // A cookie that cannot be read (truncated or edited) counts as no context.
                 return new Dictionary<string, object>();
