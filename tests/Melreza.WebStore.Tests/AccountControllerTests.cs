@@ -22,31 +22,6 @@ namespace Melreza.WebStore.Tests
             TestConfig.Accounts();
         }
 
-        /// <summary>A request made with the given HTTP method.</summary>
-        private class Requested : HttpContextWrapper
-        {
-            private readonly HttpRequestBase _request;
-
-            public Requested(HttpContext context, string httpMethod) : base(context)
-            {
-                _request = new MethodRequest(context.Request, httpMethod);
-            }
-
-            public override HttpRequestBase Request { get { return _request; } }
-        }
-
-        private class MethodRequest : HttpRequestWrapper
-        {
-            private readonly string _httpMethod;
-
-            public MethodRequest(HttpRequest request, string httpMethod) : base(request)
-            {
-                _httpMethod = httpMethod;
-            }
-
-            public override string HttpMethod { get { return _httpMethod; } }
-        }
-
         private static AccountController Controller(BasketTests.Shopper shopper, string httpMethod = "GET")
         {
             var controller = new AccountController(TestConfig.Yosemite(), shopper.UserContext, shopper.Notifier, new SessionUserContext(new HttpContextWrapper(HttpContext.Current)),
@@ -55,7 +30,7 @@ namespace Melreza.WebStore.Tests
             RouteConfig.RegisterRoutes(routes);
             var routeData = new RouteData();
             routeData.Values["culture"] = "en-US";
-            var context = new ControllerContext(new Requested(HttpContext.Current, httpMethod), routeData, controller);
+            var context = new ControllerContext(new TestHttp.Wrapper(HttpContext.Current, null, httpMethod), routeData, controller);
             controller.ControllerContext = context;
             controller.Url = new UrlHelper(context.RequestContext, routes);
             return controller;

@@ -12,35 +12,10 @@ namespace Melreza.WebStore.Tests
 {
     public class ContextControllerTests
     {
-        /// <summary>A request that comes from the given page.</summary>
-        private class Referred : HttpContextWrapper
-        {
-            private readonly HttpRequestBase _request;
-
-            public Referred(HttpContext context, Uri referrer) : base(context)
-            {
-                _request = new ReferredRequest(context.Request, referrer);
-            }
-
-            public override HttpRequestBase Request { get { return _request; } }
-        }
-
-        private class ReferredRequest : HttpRequestWrapper
-        {
-            private readonly Uri _referrer;
-
-            public ReferredRequest(HttpRequest request, Uri referrer) : base(request)
-            {
-                _referrer = referrer;
-            }
-
-            public override Uri UrlReferrer { get { return _referrer; } }
-        }
-
         private static ContextController Controller(BasketTests.Shopper shopper, Uri referrer = null)
         {
             var controller = new ContextController(shopper.UserContext, shopper.Notifier, TestConfig.Yosemite());
-            var context = new Referred(HttpContext.Current, referrer);
+            var context = new TestHttp.Wrapper(HttpContext.Current, referrer);
             var routes = new RouteCollection();
             RouteConfig.RegisterRoutes(routes);
             controller.ControllerContext = new ControllerContext(context, new RouteData(), controller);

@@ -20,5 +20,34 @@ namespace Melreza.WebStore.Tests
             HttpContext.Current = context;
             return context;
         }
+
+        /// <summary>The context as MVC sees it, its request coming from the given page and made with the given HTTP method.</summary>
+        public class Wrapper : HttpContextWrapper
+        {
+            private readonly HttpRequestBase _request;
+
+            public Wrapper(HttpContext context, Uri referrer = null, string httpMethod = "GET") : base(context)
+            {
+                _request = new RequestWrapper(context.Request, referrer, httpMethod);
+            }
+
+            public override HttpRequestBase Request { get { return _request; } }
+        }
+
+        private class RequestWrapper : HttpRequestWrapper
+        {
+            private readonly Uri _referrer;
+            private readonly string _httpMethod;
+
+            public RequestWrapper(HttpRequest request, Uri referrer, string httpMethod) : base(request)
+            {
+                _referrer = referrer;
+                _httpMethod = httpMethod;
+            }
+
+            public override Uri UrlReferrer { get { return _referrer; } }
+
+            public override string HttpMethod { get { return _httpMethod; } }
+        }
     }
 }
