@@ -85,10 +85,8 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Checkout
                 // A missing session entry is replaced by a fresh model that is written back to
                 // session at once, so later reads and edits of the same request share one
                 // instance.
-                var address = Session[BillingAddressSessionKey] as AddressViewModel ??
+                return Session[BillingAddressSessionKey] as AddressViewModel ??
                     (_billingAddress = new AddressViewModel());
-
-                return address;
             }
 
             set { Session[BillingAddressSessionKey] = value; }
@@ -98,10 +96,8 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Checkout
         {
             get
             {
-                var address = Session[ShippingAddressSessionKey] as AddressViewModel ??
+                return Session[ShippingAddressSessionKey] as AddressViewModel ??
                     (_shippingAddress = new AddressViewModel { IsShippingAddress = true, BillingAddressIsTheSame = true });
-
-                return address;
             }
             set { Session[ShippingAddressSessionKey] = value; }
         }
