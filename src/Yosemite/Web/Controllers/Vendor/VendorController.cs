@@ -118,7 +118,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Vendor
                     var contact = new
                                   {
                                       ShopName = Branding.StoreName,
-                                      Title = Genders.Find((byte) model.GenderId.Value).Name,
+                                      Title = Genders.Find(model.GenderId.Value).Name,
                                       LastName = model.LastName,
                                       FirstName = model.FirstName,
                                       Email = model.Email,
