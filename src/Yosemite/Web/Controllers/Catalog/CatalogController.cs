@@ -228,7 +228,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
                 }
                 else
                 {
-                    List<string> path2 = new List<string>();
+                    List<string> ancestorCodes = new List<string>();
                     ancestors.Add(new AncestorViewModel
                     {
                         Name = string.IsNullOrEmpty(catalog.Name) ? catalog.Code : catalog.Name,
@@ -245,9 +245,9 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
                             ancestors.Add(new AncestorViewModel
                             {
                                 Name = name,
-                                Url = Url.Action("Category", new { controller = "Catalog", catalogCode = catalog.Code, categoryCode = c.Code, name = name.ToNormalizedString(), path = path2.Any() ? string.Join("__", path2) : string.Empty })
+                                Url = Url.Action("Category", new { controller = "Catalog", catalogCode = catalog.Code, categoryCode = c.Code, name = name.ToNormalizedString(), path = ancestorCodes.Any() ? string.Join("__", ancestorCodes) : string.Empty })
                             });
-                            path2.Add(c.Code);
+                            ancestorCodes.Add(c.Code);
                         }
                     }
 
@@ -699,7 +699,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
                         Melreza.WebStore.Client.Catalog catalog = _catalogManager.GetCatalogs().FirstOrDefault(c => string.Equals(catalogCode, c.Code, StringComparison.OrdinalIgnoreCase));
                         if (catalog != null)
                         {
-                            List<string> path2 = new List<string>();
+                            List<string> ancestorCodes = new List<string>();
                             string name = string.IsNullOrEmpty(catalog.Name) ? catalog.Code : catalog.Name;
                             ancestors.Add(new AncestorViewModel
                             {
@@ -713,20 +713,20 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Catalog
                                 Category category = catalog.Categories.FirstOrDefault(c => c.Code.Equals(part, StringComparison.OrdinalIgnoreCase));
                                 if (category != null)
                                 {
-                                    string name2 = string.IsNullOrEmpty(category.Name) ? category.Code : category.Name;
+                                    string categoryName = string.IsNullOrEmpty(category.Name) ? category.Code : category.Name;
                                     ancestors.Add(new AncestorViewModel
                                     {
-                                        Name = name2,
+                                        Name = categoryName,
                                         Url = Url.Action("Category", new
                                         {
                                             controller = "Catalog",
                                             catalogCode = catalog.Code,
                                             categoryCode = category.Code,
-                                            name = name2.ToNormalizedString(),
-                                            path = path2.Any() ? string.Join("__", path2) : string.Empty
+                                            name = categoryName.ToNormalizedString(),
+                                            path = ancestorCodes.Any() ? string.Join("__", ancestorCodes) : string.Empty
                                         })
                                     });
-                                    path2.Add(category.Code);
+                                    ancestorCodes.Add(category.Code);
                                 }
                             }
                         }
