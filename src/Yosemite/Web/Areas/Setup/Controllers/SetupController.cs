@@ -186,20 +186,20 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
         {
             get
             {
-                var UserToken = Request.Cookies.Get(UserTokenCookieKey);
-                if (UserToken != null && !string.IsNullOrEmpty(UserToken.Value))
+                var cookie = Request.Cookies.Get(UserTokenCookieKey);
+                if (cookie != null && !string.IsNullOrEmpty(cookie.Value))
                 {
-                    return UserToken.Value;
+                    return cookie.Value;
                 }
                 return null;
             }
             set
             {
-                var UserToken = new HttpCookie(UserTokenCookieKey, value);
-                Response.SetCookie(UserToken);
+                var cookie = new HttpCookie(UserTokenCookieKey, value);
+                Response.SetCookie(cookie);
                 // Mono's response does not add its cookies to the request's as ASP.NET's does; the
                 // token is read back in this same request.
-                Request.Cookies.Set(UserToken);
+                Request.Cookies.Set(cookie);
             }
         }
 
