@@ -167,10 +167,8 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
                         return JavaScriptRedirectToConfiguration();
                     }
                 }
-                catch (FaultException<AuthenticationStatus> e)
+                catch (FaultException<AuthenticationStatus>)
                 {
-                    AuthenticationStatus status = e.Detail;
-
                     ModelState.AddModelError(string.Empty, Resources.Controllers.SetupController.LoginInvalidCredentials);
                 }
                 catch (Exception e)
@@ -320,9 +318,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
                                   UserToken = UserToken,
                               };
 
-            GetSellerInformationResponse response = _demoBuilderService.GetSellerInformation(request);
-
-            return response;
+            return _demoBuilderService.GetSellerInformation(request);
         }
 
         private void Initialize(ConfigurationViewModel model)
@@ -504,21 +500,18 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
         private ActionResult JavaScriptRedirect(string url)
         {
             var script = string.Format("document.location.href='{0}';", url);
-            var action = JavaScript(script);
-            return action;
+            return JavaScript(script);
         }
 
         private ActionResult JavaScriptRedirect(string action, string controller)
         {
             string url = Url.Action(action, controller);
-            var redirect = JavaScriptRedirect(url);
-            return redirect;
+            return JavaScriptRedirect(url);
         }
 
         private ActionResult JavaScriptRedirectToConfiguration()
         {
-            ActionResult redirect = JavaScriptRedirect("Configuration", "Setup");
-            return redirect;
+            return JavaScriptRedirect("Configuration", "Setup");
         }
 
         #endregion

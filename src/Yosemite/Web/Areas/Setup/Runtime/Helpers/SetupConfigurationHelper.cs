@@ -35,8 +35,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime.Helpers
 
         private object GetWebStoreClientConfiguration()
         {
-            object webStoreClientConfiguration = ConfigurationManager.GetSection("melreza/webStoreClient");
-            return webStoreClientConfiguration;
+            return ConfigurationManager.GetSection("melreza/webStoreClient");
         }
 
         private bool CheckWebStoreClientConfiguration()
@@ -44,8 +43,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime.Helpers
             object webStoreClientConfiguration = GetWebStoreClientConfiguration();
             // Configured only when the section exists and its StoreId is a non-empty Guid; a
             // missing section counts as not configured.
-            bool result = webStoreClientConfiguration != null && (Guid)_webStoreClientConfigurationStoreIdProperty.GetValue(webStoreClientConfiguration) != Guid.Empty;
-            return result;
+            return webStoreClientConfiguration != null && (Guid)_webStoreClientConfigurationStoreIdProperty.GetValue(webStoreClientConfiguration) != Guid.Empty;
         }
     }
 }
