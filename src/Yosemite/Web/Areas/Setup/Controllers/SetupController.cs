@@ -546,7 +546,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
                                {
                                    Complete = true,
                                    Progress = 100,
-                                   Message = string.Format(Resources.Controllers.SetupController.ProgressMessage, 5, 5, Resources.Controllers.SetupController.Finished),
+                                   Message = string.Format(Resources.Controllers.SetupController.ProgressMessage, 5, StoreConfigurator.StepCount, Resources.Controllers.SetupController.Finished),
                                };
             }
             else

@@ -63,7 +63,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime
                 if (!_option.SellerExists)
                 {
                     Progress.Progress = 5;
-                    Progress.Message = String.Format(SetupController.ProgressMessage, 1, 5, SetupController.CreateSeller);
+                    Progress.Message = String.Format(SetupController.ProgressMessage, 1, StepCount, SetupController.CreateSeller);
                     _demoBuilderService.CreateSeller(new CreateSellerRequest(_userToken, _option.SellerCode));
                 }
 
@@ -71,7 +71,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime
                 if (!_option.StoreId.HasValue)
                 {
                     Progress.Progress = 10;
-                    Progress.Message = String.Format(SetupController.ProgressMessage, 2, 5, SetupController.CreateStore);
+                    Progress.Message = String.Format(SetupController.ProgressMessage, 2, StepCount, SetupController.CreateStore);
                     var beginResponse = _demoBuilderService.BeginCreateStore(new BeginCreateStoreRequest(_userToken, _option.StoreCode, (CreateStoreConfiguration)_option.Configuration, _option.Options, _cultureId));
 
                     // Gives the remote build a moment to start before the first progress query.
@@ -86,7 +86,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime
                         // Maps remote progress into the 5 to 95 band; a remote value of 50 gives 5
                         // + 45 = 50.
                         Progress.Progress = 5 + progressResponse.Progress * 0.9;
-                        Progress.Message = String.Format(SetupController.ProgressMessage, 3, 5, SetupController.CreateStore + " - " + progressResponse.Operation);
+                        Progress.Message = String.Format(SetupController.ProgressMessage, 3, StepCount, SetupController.CreateStore + " - " + progressResponse.Operation);
 
                         await Task.Delay(500);
                     } while (!progressResponse.Completed);
@@ -98,12 +98,12 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Runtime
 
                 // Reached both after creation and when an existing store id was supplied.
                 Progress.Progress = 95;
-                Progress.Message = String.Format(SetupController.ProgressMessage, 4, 5, SetupController.ModifyConfigFile);
+                Progress.Message = String.Format(SetupController.ProgressMessage, 4, StepCount, SetupController.ModifyConfigFile);
                 await Task.Delay(1000);
                 ModifyConfiguration(storeId);
 
                 Progress.Progress = 100;
-                Progress.Message = String.Format(SetupController.ProgressMessage, 5, 5, SetupController.Finished);
+                Progress.Message = String.Format(SetupController.ProgressMessage, 5, StepCount, SetupController.Finished);
                 Progress.Complete = true;
             }
             catch (Exception ex)
