@@ -20,27 +20,27 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 {
     public class SetupController : System.Web.Mvc.Controller
     {
-        /// <remarks/>
+        /// <remarks>
         /// Service for authenticating and creating user accounts.
         /// </remarks>
         private readonly IActivationService _activationService;
 
-        /// <remarks/>
+        /// <remarks>
         /// Service for getting seller information and sending confirmation mails.
         /// </remarks>
         private readonly IDemoBuilderService _demoBuilderService;
 
-        /// <remarks/>
+        /// <remarks>
         /// Service for getting existing sellers.
         /// </remarks>
         private readonly IAdministrationService _administrationService;
 
-        /// <remarks/>
+        /// <remarks>
         /// Helper telling whether the setup is already configured.
         /// </remarks>
         private readonly SetupConfigurationHelper _setupConfigurationHelper;
 
-        /// <remarks/>
+        /// <remarks>
         /// Service for doing store configuration.
         /// </remarks>
         private readonly StoreConfigurator _storeConfigurator;
@@ -50,7 +50,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         private static IEnumerable<string> _excludedThemes = new[] { "Setup", "_Shared" };
 
-        /// <remarks/>
+        /// <remarks>
         /// Initializes a new instance of the <see cref="SetupController"/> class.
         /// </remarks>
         /// <param name="activationService">The activation service.</param>
@@ -69,7 +69,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region Index
 
-        /// <remarks/>
+        /// <remarks>
         /// The Index.
         /// </remarks>
         [HttpGet]
@@ -82,7 +82,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region RemindPassword
 
-        /// <remarks/>
+        /// <remarks>
         /// The RemindPassword.
         /// </remarks>
         [HttpGet]
@@ -95,7 +95,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The RemindPassword.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -131,7 +131,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region Login
 
-        /// <remarks/>
+        /// <remarks>
         /// The Login.
         /// </remarks>
         [HttpGet]
@@ -144,7 +144,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Login.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -205,7 +205,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region New Account
 
-        /// <remarks/>
+        /// <remarks>
         /// The NewAccount.
         /// </remarks>
         [HttpGet]
@@ -216,7 +216,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The NewAccount.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -269,7 +269,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Summary.
         /// </remarks>
         [HttpGet]
@@ -357,7 +357,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             }
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Configuration.
         /// </remarks>
         [HttpGet]
@@ -379,7 +379,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return View(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Configuration.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -492,7 +492,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             }
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The JavaScript Redirect.
         /// </remarks>
         /// <param name="url">The URL to redirect.</param>
@@ -516,7 +516,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #endregion
 
-        /// <remarks/>
+        /// <remarks>
         /// The Start.
         /// </remarks>
         [HttpGet]

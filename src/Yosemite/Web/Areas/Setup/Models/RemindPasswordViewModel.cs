@@ -3,12 +3,12 @@ using Melreza.WebStore.Yosemite.Web.Areas.Setup.Resources.Models;
 
 namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Models
 {
-    /// <remarks/>
+    /// <remarks>
     /// The RemindPasswordViewModel class.
     /// </remarks>
     public class RemindPasswordViewModel
     {
-        /// <remarks/>
+        /// <remarks>
         /// Gets or sets the Email.
         /// </remarks>
         [Required(ErrorMessageResourceType = typeof(Resources.Models.RemindPasswordViewModel), ErrorMessageResourceName = "EmailRequiredErrorMessage")]
@@ -16,7 +16,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Models
         [EmailAddress(ErrorMessageResourceType = typeof(Resources.Models.RemindPasswordViewModel), ErrorMessageResourceName = "EmailInvalidErrorMessage")]
         public string Email { get; set; }
 
-        /// <remarks/>
+        /// <remarks>
         /// Gets or sets if reminder was successfully sent.
         /// </remarks>
         public bool Success { get; set; }
