@@ -20,27 +20,27 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 {
     public class SetupController : System.Web.Mvc.Controller
     {
-        /// <remarks/>
+        /// <remarks>
         /// Service for authenticating and creating user accounts.
         /// </remarks>
         private readonly IActivationService _activationService;
 
-        /// <remarks/>
+        /// <remarks>
         /// Service for getting seller information and sending confirmation mails.
         /// </remarks>
         private readonly IDemoBuilderService _demoBuilderService;
 
-        /// <remarks/>
+        /// <remarks>
         /// Service for getting existing sellers.
         /// </remarks>
         private readonly IAdministrationService _administrationService;
 
-        /// <remarks/>
+        /// <remarks>
         /// Helper telling whether the setup is already configured.
         /// </remarks>
         private readonly SetupConfigurationHelper _setupConfigurationHelper;
 
-        /// <remarks/>
+        /// <remarks>
         /// Service for doing store configuration.
         /// </remarks>
         private readonly StoreConfigurator _storeConfigurator;
@@ -50,7 +50,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         private static IEnumerable<string> _excludedThemes = new[] { "Setup", "_Shared" };
 
-        /// <remarks/>
+        /// <remarks>
         /// Initializes a new instance of the <see cref="SetupController"/> class.
         /// </remarks>
         /// <param name="activationService">The activation service.</param>
@@ -69,7 +69,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region Index
 
-        /// <remarks/>
+        /// <remarks>
         /// The Index.
         /// </remarks>
         [HttpGet]
@@ -82,7 +82,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region RemindPassword
 
-        /// <remarks/>
+        /// <remarks>
         /// The RemindPassword.
         /// </remarks>
         [HttpGet]
@@ -95,7 +95,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The RemindPassword.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -131,7 +131,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region Login
 
-        /// <remarks/>
+        /// <remarks>
         /// The Login.
         /// </remarks>
         [HttpGet]
@@ -144,7 +144,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Login.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -167,10 +167,8 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
                         return JavaScriptRedirectToConfiguration();
                     }
                 }
-                catch (FaultException<AuthenticationStatus> e)
+                catch (FaultException<AuthenticationStatus>)
                 {
-                    AuthenticationStatus status = e.Detail;
-
                     ModelState.AddModelError(string.Empty, Resources.Controllers.SetupController.LoginInvalidCredentials);
                 }
                 catch (Exception e)
@@ -186,20 +184,20 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
         {
             get
             {
-                var UserToken = Request.Cookies.Get(UserTokenCookieKey);
-                if (UserToken != null && !string.IsNullOrEmpty(UserToken.Value))
+                var cookie = Request.Cookies.Get(UserTokenCookieKey);
+                if (cookie != null && !string.IsNullOrEmpty(cookie.Value))
                 {
-                    return UserToken.Value;
+                    return cookie.Value;
                 }
                 return null;
             }
             set
             {
-                var UserToken = new HttpCookie(UserTokenCookieKey, value);
-                Response.SetCookie(UserToken);
+                var cookie = new HttpCookie(UserTokenCookieKey, value);
+                Response.SetCookie(cookie);
                 // Mono's response does not add its cookies to the request's as ASP.NET's does; the
                 // token is read back in this same request.
-                Request.Cookies.Set(UserToken);
+                Request.Cookies.Set(cookie);
             }
         }
 
@@ -207,7 +205,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
 
         #region New Account
 
-        /// <remarks/>
+        /// <remarks>
         /// The NewAccount.
         /// </remarks>
         [HttpGet]
@@ -218,7 +216,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The NewAccount.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -271,7 +269,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return PartialView(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Summary.
         /// </remarks>
         [HttpGet]
@@ -320,9 +318,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
                                   UserToken = UserToken,
                               };
 
-            GetSellerInformationResponse response = _demoBuilderService.GetSellerInformation(request);
-
-            return response;
+            return _demoBuilderService.GetSellerInformation(request);
         }
 
         private void Initialize(ConfigurationViewModel model)
@@ -361,7 +357,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             }
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Configuration.
         /// </remarks>
         [HttpGet]
@@ -383,7 +379,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             return View(model);
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The Configuration.
         /// </remarks>
         /// <param name="model">The model.</param>
@@ -496,7 +492,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
             }
         }
 
-        /// <remarks/>
+        /// <remarks>
         /// The JavaScript Redirect.
         /// </remarks>
         /// <param name="url">The URL to redirect.</param>
@@ -504,26 +500,23 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
         private ActionResult JavaScriptRedirect(string url)
         {
             var script = string.Format("document.location.href='{0}';", url);
-            var action = JavaScript(script);
-            return action;
+            return JavaScript(script);
         }
 
         private ActionResult JavaScriptRedirect(string action, string controller)
         {
             string url = Url.Action(action, controller);
-            var redirect = JavaScriptRedirect(url);
-            return redirect;
+            return JavaScriptRedirect(url);
         }
 
         private ActionResult JavaScriptRedirectToConfiguration()
         {
-            ActionResult redirect = JavaScriptRedirect("Configuration", "Setup");
-            return redirect;
+            return JavaScriptRedirect("Configuration", "Setup");
         }
 
         #endregion
 
-        /// <remarks/>
+        /// <remarks>
         /// The Start.
         /// </remarks>
         [HttpGet]
@@ -553,7 +546,7 @@ namespace Melreza.WebStore.Yosemite.Web.Areas.Setup.Controllers
                                {
                                    Complete = true,
                                    Progress = 100,
-                                   Message = string.Format(Resources.Controllers.SetupController.ProgressMessage, 5, 5, Resources.Controllers.SetupController.Finished),
+                                   Message = string.Format(Resources.Controllers.SetupController.ProgressMessage, 5, StoreConfigurator.StepCount, Resources.Controllers.SetupController.Finished),
                                };
             }
             else
