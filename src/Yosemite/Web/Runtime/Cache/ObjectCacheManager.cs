@@ -97,8 +97,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Cache
 
         protected override object Get(string cacheKey)
         {
-            var obj=Cache[cacheKey];
-            return obj;
+            return Cache[cacheKey];
         }
 
         public override void Reset()

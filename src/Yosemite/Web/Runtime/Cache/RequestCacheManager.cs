@@ -26,8 +26,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Cache
 
         protected override object Get(string cacheKey)
         {
-            var obj=_httpContext.Items[cacheKey];
-            return obj;
+            return _httpContext.Items[cacheKey];
             
         }
     }

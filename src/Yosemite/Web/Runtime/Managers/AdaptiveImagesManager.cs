@@ -148,8 +148,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 
         private Melreza.WebStore.Client.Melreza_WebStore_Extensions_AdaptiveImages.Configuration GetImagesConfiguration()
         {
-            Melreza.WebStore.Client.Melreza_WebStore_Extensions_AdaptiveImages.Configuration configuration = this._adaptiveImagesServices.GetConfiguration();
-            return configuration;
+            return this._adaptiveImagesServices.GetConfiguration();
         }
 
         public string GetImageUrl(string url)

@@ -103,8 +103,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             }
             // The lambda reuses the parameter of expr, because expr.Body refers to that exact
             // parameter object.
-            Expression<Func<BaseProduct, bool>> finalExpr = Expression.Lambda<Func<BaseProduct, bool>>(condition, expr.Parameters.First());
-            return finalExpr;
+            return Expression.Lambda<Func<BaseProduct, bool>>(condition, expr.Parameters.First());
         }
 
         /// <summary>

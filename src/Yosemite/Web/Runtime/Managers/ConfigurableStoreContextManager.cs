@@ -82,22 +82,19 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 
         private Country GetFakeCountry()
         {
-            var result = new Country();
-            return result;
+            return new Country();
         }
 
         private DataStoreConfiguration GetFakeDataStoreConfiguration()
         {
             // Built from the other lazy placeholders, so each placeholder object is created once
             // and shared.
-            var result = new DataStoreConfiguration
+            return new DataStoreConfiguration
             {
                 Country = _fakeCountry.Value,
                 Culture = _fakeCulture.Value,
                 Currency = _fakeCurrency.Value
             };
-
-            return result;
         }
 
         public ConfigurableStoreContextManager(IStoreServiceClient storeServiceClient, ICacheManager cacheManager, SetupConfigurationHelper setupConfigurationHelper)

@@ -42,8 +42,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers {
             // The model depends on the primary key set via SetPrimaryFilterCacheKey. It should be
             // called first; otherwise the filter's cache key carries whatever value was stored
             // before, null at the start.
-            object model = filter.GetModel(this._primaryFilterCacheKey, targetProducts);
-            return model;
+            return filter.GetModel(this._primaryFilterCacheKey, targetProducts);
         }
         
         /// <summary>

@@ -135,7 +135,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 
 			// The whole page is cached per culture, currency and location together with every
 			// request argument, so changing any of them builds a separate entry.
-			var productList = _cacheManager.GetOrAdd(
+			return _cacheManager.GetOrAdd(
 				Dependency.Culture | Dependency.Currency | Dependency.Location,
 				() =>
 				{
@@ -185,7 +185,6 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 				new ValueKey("page", page),
 				new ValueKey("pageSize", pageSize),
 				new ValueKey("serializedFilters", serializedFilters));
-			return productList;
 		}
 
 		public void RemoveFilter(string code)
@@ -251,13 +250,12 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 
 			// Models are built in parallel, then put back into filter order by the saved index;
 			// filters with no model are dropped. Models use the unfiltered target products.
-			var filterModels = allFilters.AsParallel()
+			return allFilters.AsParallel()
 				.Select((f, i) => new { Index = i, Model = _filterManager.GetModel(f, targetProducts) })
 				.Where(o => o.Model != null)
 				.OrderBy(o => o.Index)
 				.Select(o => o.Model)
 				.ToList();
-			return filterModels;
 		}
 
 		private IQueryable<ReferenceProduct> GetTargetProducts()
@@ -294,8 +292,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 				.GetGenericMethodDefinition()
 				.MakeGenericMethod(typeof(ReferenceProduct), se.Expression.ReturnType);
 
-			var productsOrderedBySortExpression = orderBy.Invoke(null, new object[] { filteredProducts, se.Expression }) as IOrderedQueryable<ReferenceProduct>;
-			return productsOrderedBySortExpression;
+			return orderBy.Invoke(null, new object[] { filteredProducts, se.Expression }) as IOrderedQueryable<ReferenceProduct>;
 		}
 
 		private void EnsurePaginationInformation(int totalProductCount, int? page, int? pageSize, out int checkedPage, out int checkedPageSize)

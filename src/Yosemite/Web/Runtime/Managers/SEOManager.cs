@@ -417,12 +417,11 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         /// <returns>The view model.</returns>
         public StandardContentSEOViewModel GetStandardContentSEO(StandardContent content)
         {
-            var model = new StandardContentSEOViewModel
+            return new StandardContentSEOViewModel
             {
                 MetaTitle = string.IsNullOrEmpty(content.MetaTitle) ? (string.Format("{0} - {1}", Resources.Views.Shared.Branding.StoreName, content.Title)) : content.MetaTitle,
                 MetaDescription = string.IsNullOrEmpty(content.MetaDescription) ? (string.IsNullOrEmpty(content.Subtitle) ? ToText(content.Content, 200) : content.Subtitle) : content.MetaDescription,
             };
-            return model;
         }
 
         /// <summary>

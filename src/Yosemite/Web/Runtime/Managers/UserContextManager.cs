@@ -283,11 +283,9 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
                             {
                                 var countryCode = _storeContextManager.DefaultStoreContext.AvailableCountries.Where(ac => ac.CountryId == Location.CountryId).Select(ac => ac.ISO2Code).FirstOrDefault();
 
-                                var displayTax =
+                                return
                                     _yosemiteConfiguration.TaxDisplaying.Cast<CountryDisplayTaxElement>().Any(
                                         cdte => String.Equals(cdte.Code, countryCode, StringComparison.OrdinalIgnoreCase) && cdte.Display);
-
-                                return displayTax;
                             }, DisplayTaxCacheKey, Location.CountryId.ToString());
             }
         }
@@ -463,9 +461,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
                                 c => c.NetName.Equals(cultureName, StringComparison.OrdinalIgnoreCase));
 
                         // We provide a default one to not block localization.
-                        var lcid = culture == null ? GetDefaultCulture() : culture.LCID;
-
-                        return lcid;
+                        return culture == null ? GetDefaultCulture() : culture.LCID;
                     },
                 RequestCultureCacheKey,
                 cultureName);

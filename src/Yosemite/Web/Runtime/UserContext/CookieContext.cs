@@ -147,9 +147,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.UserContext
                 }
 
                 byte[] zippedSerializedValue = destinationStream.ToArray();
-                string zippedSerializedValueString = Convert.ToBase64String(zippedSerializedValue);
-
-                return zippedSerializedValueString;
+                return Convert.ToBase64String(zippedSerializedValue);
             }
         }
     }

@@ -30,9 +30,8 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers.Filters
                         .Concat(targetProducts.OfType<VariantProduct>().Select(vp => vp.VariableProduct.BrandId))
                         .Distinct();
                 // The cast to Guid? lets the join match the nullable brand ids of products.
-                var brands = _catalogServiceClient.Brands.Join(availableBrandsId, b => (Guid?)b.BrandId, p => p,
+                return _catalogServiceClient.Brands.Join(availableBrandsId, b => (Guid?)b.BrandId, p => p,
                     (b, p) => b).OrderBy(o => o.Code).Select(o => o.Code).ToList();
-                return brands;
             }, "Brands");
 
             // Fewer than two brands gives nothing to choose between, so no model is returned.
@@ -41,8 +40,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers.Filters
                 var items = codes.Select(b => new SelectListItem { Text = b, Value = b }).ToList();
                 // A blank first entry lets the shopper select no brand.
                 items.Insert(0, new SelectListItem());
-                var model = new BrandFilterViewModel { Brands = items, Brand = _brand };
-                return model;
+                return new BrandFilterViewModel { Brands = items, Brand = _brand };
             }
             return null;
         }
