@@ -142,7 +142,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             get {
                 // The configuration comes from the remote service only on a cache miss under the
                 // key "ImagesConfiguration".
-                return this._cacheManager.GetOrAdd(new Func<Melreza.WebStore.Client.Melreza_WebStore_Extensions_AdaptiveImages.Configuration>(this.GetImagesConfiguration), new Key[]{ new Key("ImagesConfiguration")});
+                return this._cacheManager.GetOrAdd(this.GetImagesConfiguration, new Key[]{ new Key("ImagesConfiguration")});
             }
         }
 

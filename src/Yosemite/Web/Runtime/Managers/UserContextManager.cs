@@ -262,7 +262,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
                     return defaultCatalogId;
                 }
 
-                return new Guid?(_catalogId.Value);
+                return _catalogId.Value;
             }
 
             private set
