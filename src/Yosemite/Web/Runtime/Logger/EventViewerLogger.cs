@@ -42,10 +42,10 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Logger
         /// <param name="message">The message.</param>
         public void Log(LogLevel logLevel, string message)
         {
-            // Despite the name, true means the entry is queued on the thread pool; only errors and
+            // True means the entry is queued on the thread pool; only errors and
             // critical entries are written synchronously, so they are recorded even if the process
             // is about to go down.
-            var logSync = true;
+            var logAsync = true;
 
             EventLogEntryType entryType;
             switch (logLevel)
@@ -53,7 +53,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Logger
                 case LogLevel.Error:
                 case LogLevel.Critical:
                     entryType = EventLogEntryType.Error;
-                    logSync = false;
+                    logAsync = false;
                     break;
 
                 case LogLevel.Warning:
@@ -106,7 +106,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Logger
             {
             }
             string formattedMessage = string.Format("Application Information : \r\n  Application name : {0}\r\n  Application virtual path : {1}\r\n  Application path : {2}\r\n  RequestUrl : {3}\r\n  ReferrerUrl : {4}\r\n\r\nMessage : \r\n  Importance : {5}\r\n  {6}", appName, appVirtualPath, appPath, requestUrl, referrerUrl, logLevel, message);
-            if (logSync)
+            if (logAsync)
             {
                 // The message is fully formatted beforehand, so the background write captures only
                 // local values and not the request context.

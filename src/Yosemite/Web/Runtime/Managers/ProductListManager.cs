@@ -269,7 +269,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 			return targetProducts;
 		}
 
-		private IOrderedQueryable<ReferenceProduct> OrderProducts(IQueryable<ReferenceProduct> filteredProducts, string sortExpression, string sortDirection, out string checkedSortExpression, out string checkedSortedDescending)
+		private IOrderedQueryable<ReferenceProduct> OrderProducts(IQueryable<ReferenceProduct> filteredProducts, string sortExpression, string sortDirection, out string checkedSortExpression, out string checkedSortDirection)
 		{
 			// Sorting by "is this the requested code" puts a matching expression first, so an
 			// unknown or null code falls back to the first listed expression. The ProductId
@@ -278,9 +278,9 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 			checkedSortExpression = se.Code;
 			// Any direction other than "desc", in any case, becomes "asc", so the cache key and
 			// the returned direction may differ.
-			checkedSortedDescending = string.Equals("desc", sortDirection, StringComparison.OrdinalIgnoreCase) ? "desc" : "asc";
+			checkedSortDirection = string.Equals("desc", sortDirection, StringComparison.OrdinalIgnoreCase) ? "desc" : "asc";
 
-			var firstOrderBy = checkedSortedDescending.Equals("desc", StringComparison.OrdinalIgnoreCase)
+			var firstOrderBy = checkedSortDirection.Equals("desc", StringComparison.OrdinalIgnoreCase)
 				? (Func<IQueryable<object>, Expression<Func<object, object>>, IOrderedQueryable<object>>)Queryable.OrderByDescending
 				: Queryable.OrderBy;
 
