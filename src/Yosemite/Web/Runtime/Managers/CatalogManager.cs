@@ -400,13 +400,13 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
                 {
                     // The cast lets the Include and IncludeMetadata calls below be chained onto the
                     // filtered query; it must be a ServiceQueryable or the cast throws.
-                    var rProducts = (ServiceQueryable<ReferenceProduct>)(from rp in _catalogServiceClient.Products.OfType<ReferenceProduct>()
+                    var referenceProducts = (ServiceQueryable<ReferenceProduct>)(from rp in _catalogServiceClient.Products.OfType<ReferenceProduct>()
                                                     where rp.Catalog.Code == catalogCode && rp.IsOnline && rp.SKU == sku
                                                     select rp);
 
                     // Each variant path is cast through VariantProduct, so its related data loads only
                     // when the product found is a variant.
-                    var rProducts2 = rProducts.Include(p => p.Brand.LogoFile)
+                    var includedProducts = referenceProducts.Include(p => p.Brand.LogoFile)
                                     .Include(p => p.AttributeValues.Select(av => av.Files))
                                     .Include(p => p.AttributeValues.Select(av => av.Attribute))
                                     .Include(p => (p as ReferenceProduct).PriceWithLowerQuantity)
@@ -418,11 +418,11 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
 
                     // Each metadata include targets one extended product type, so all three are chained to
                     // cover bundle, variant and standard products.
-                    var rProducts3 = IncludeMetadata(rProducts2, p => (p as ExtendedBundleProduct).Metadatas);
-                    var rProducts4 = IncludeMetadata(rProducts3, p => (p as ExtendedVariantProduct).Metadatas);
-                    var rProducts5 = IncludeMetadata(rProducts4, p => (p as ExtendedStandardProduct).Metadatas);
+                    var withBundleMetadata = IncludeMetadata(includedProducts, p => (p as ExtendedBundleProduct).Metadatas);
+                    var withVariantMetadata = IncludeMetadata(withBundleMetadata, p => (p as ExtendedVariantProduct).Metadatas);
+                    var withStandardMetadata = IncludeMetadata(withVariantMetadata, p => (p as ExtendedStandardProduct).Metadatas);
                     // Returns null when no online product matches the catalog and SKU.
-                    return rProducts5.FirstOrDefault();
+                    return withStandardMetadata.FirstOrDefault();
                 },
                 "Product",
                 new ValueKey(QueryCacheKeyName, catalogCode),

@@ -78,7 +78,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers.Filters
                             "Brand"), "Code"), Expression.Field(Expression.Constant(this), "_brand")));
 
             ParameterExpression vpParameter = Expression.Parameter(typeof(VariantProduct), "vp");
-            var brandSubCondition1 = Expression.Lambda<Func<VariantProduct, bool>>(Expression.Equal(
+            var variantBrandCondition = Expression.Lambda<Func<VariantProduct, bool>>(Expression.Equal(
                 Expression.Property(Expression.Property(vpParameter, "Brand"), "Code"),
                 Expression.Field(Expression.Constant(this), "_brand")), vpParameter);
 
@@ -97,7 +97,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers.Filters
                         .MakeGenericMethod(typeof(VariantProduct)),
                         Expression.Property(
                             Expression.Property(Expression.TypeAs(rpParameter, typeof(VariantProduct)), "VariableProduct"),
-                            "VariantProducts"), brandSubCondition1)),
+                            "VariantProducts"), variantBrandCondition)),
                     rpParameter);
         }
     }
