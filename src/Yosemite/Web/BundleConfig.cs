@@ -14,29 +14,29 @@ namespace Melreza.WebStore.Yosemite.Web
         /// </summary>
         public static void RegisterBundles(BundleCollection bundles)
         {
-            var ScriptBundleProviders = DependencyResolver.Current.GetServices<IScriptBundleProvider>();
-            var ScriptBundleAppenders = DependencyResolver.Current.GetServices<IScriptBundleAppender>();
-            var YosemiteConfiguration = DependencyResolver.Current.GetService<YosemiteConfiguration>();
+            var scriptBundleProviders = DependencyResolver.Current.GetServices<IScriptBundleProvider>();
+            var scriptBundleAppenders = DependencyResolver.Current.GetServices<IScriptBundleAppender>();
+            var configuration = DependencyResolver.Current.GetService<YosemiteConfiguration>();
 
             // Themes
-            Bundle StyleBundle = new StyleBundle("~/Styles").IncludeDirectory(string.Format("~/Themes/{0}/", YosemiteConfiguration.Theme), "*.css", true);
+            Bundle styleBundle = new StyleBundle("~/Styles").IncludeDirectory(string.Format("~/Themes/{0}/", configuration.Theme), "*.css", true);
             // The shared folder is optional, so it is only included when present; a missing
             // directory would otherwise fail the include.
             if (BundleTable.VirtualPathProvider.DirectoryExists("~/Themes/_Shared/"))
-                StyleBundle = StyleBundle.IncludeDirectory("~/Themes/_Shared/", "*.css", true);
+                styleBundle = styleBundle.IncludeDirectory("~/Themes/_Shared/", "*.css", true);
             // Inserted at position 0 so relative url() references are rewritten before any
             // minifying transform runs.
-            StyleBundle.Transforms.Insert(0, new CssUrlRewriter());
-            bundles.Add(StyleBundle);
+            styleBundle.Transforms.Insert(0, new CssUrlRewriter());
+            bundles.Add(styleBundle);
 
-            foreach (var bundleProvider in ScriptBundleProviders)
+            foreach (var bundleProvider in scriptBundleProviders)
             {
                 var theBundles = bundleProvider.GetBundles();
                 foreach (var theBundle in theBundles)
                 {
                     // Every appender runs on each bundle before it is registered, so all appenders
                     // see the bundle before the collection does.
-                    foreach (var appender in ScriptBundleAppenders)
+                    foreach (var appender in scriptBundleAppenders)
                     {
                         appender.Append(theBundle);
                     }
