@@ -534,14 +534,14 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Account
 		[Authorize, HttpGet]
 		public ActionResult Orders()
 		{
-			var proccessesStatuses = new[] { default(OrderStatus), OrderStatus.PaymentDue, OrderStatus.OnHold, OrderStatus.FurtherInquiryRequired, OrderStatus.ReceivedInvalidData, OrderStatus.Approved, OrderStatus.InProcess, OrderStatus.Transmitted, OrderStatus.PartiallyShipped, OrderStatus.Shipped };
+			var processesStatuses = new[] { default(OrderStatus), OrderStatus.PaymentDue, OrderStatus.OnHold, OrderStatus.FurtherInquiryRequired, OrderStatus.ReceivedInvalidData, OrderStatus.Approved, OrderStatus.InProcess, OrderStatus.Transmitted, OrderStatus.PartiallyShipped, OrderStatus.Shipped };
 			var previousStatuses = new[] { OrderStatus.Rejected, OrderStatus.Canceled };
 
 			var orders = _orderManager.GetOrders(int.MaxValue, 0);
 
 			var model = new OrdersViewModel
 			{
-				InProcessOrders = orders.Orders.Where(o => proccessesStatuses.Contains(o.Status)),
+				InProcessOrders = orders.Orders.Where(o => processesStatuses.Contains(o.Status)),
 				PreviousOrders = orders.Orders.Where(o => previousStatuses.Contains(o.Status))
 			};
 

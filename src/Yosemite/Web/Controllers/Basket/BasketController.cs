@@ -141,7 +141,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Basket
         {
             var model = new EstimateShippingViewModel { OrderSubSetId = orderSubsetId };
             // The first display prefills the user's saved location and the country list.
-            IntializeModel(model);
+            InitializeModel(model);
             return PartialView(model);
         }
 
@@ -230,7 +230,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Basket
             }
             else if (!ModelState.IsValid && !model.ShippingRatesRetrieved)
             {
-                IntializeModel(model);
+                InitializeModel(model);
             }
             return PartialView(model);
         }
@@ -318,7 +318,7 @@ namespace Melreza.WebStore.Yosemite.Web.Controllers.Basket
             return GetModel(_basketManager.Basket, editable, promoCode, onlyTaxesDisplaySettings: false);
         }
 
-        private void IntializeModel(EstimateShippingViewModel model)
+        private void InitializeModel(EstimateShippingViewModel model)
         {
            
             // Defaults come from the user's location only when no country was posted. Region and

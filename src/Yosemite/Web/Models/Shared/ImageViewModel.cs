@@ -4,7 +4,7 @@ using Melreza.WebStore.Services.Contract.Data.Store;
 namespace Melreza.WebStore.Yosemite.Web.Models.Shared
 {
     /// <summary>
-    /// Image data for views. Initialization goes through Intialize so every constructor sets the
+    /// Image data for views. Initialization goes through Initialize so every constructor sets the
     /// same three fields.
     /// </summary>
     public class ImageViewModel
@@ -15,7 +15,7 @@ namespace Melreza.WebStore.Yosemite.Web.Models.Shared
 
         public string AlternativeText { get; set; }
 
-        public void Intialize(string url, string title, string alternateText)
+        public void Initialize(string url, string title, string alternateText)
         {
             Url = url;
             Title = title;
@@ -24,12 +24,12 @@ namespace Melreza.WebStore.Yosemite.Web.Models.Shared
 
         public ImageViewModel(string url, string alternateText)
         {
-            Intialize(url, null, alternateText);
+            Initialize(url, null, alternateText);
         }
 
         public ImageViewModel(string url, string title, string alternateText)
         {
-            Intialize(url, title, alternateText);
+            Initialize(url, title, alternateText);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Melreza.WebStore.Yosemite.Web.Models.Shared
         {
             if (file != null)
             {
-                Intialize(file.Path, file.Title, string.IsNullOrEmpty(file.AlternateText) ? alternateText : file.AlternateText);
+                Initialize(file.Path, file.Title, string.IsNullOrEmpty(file.AlternateText) ? alternateText : file.AlternateText);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Melreza.WebStore.Yosemite.Web.Models.Shared
         {
             if (file != null)
             {
-                Intialize(file.Path, file.Title, string.IsNullOrEmpty(file.AlternateText) ? alternateText : file.AlternateText);
+                Initialize(file.Path, file.Title, string.IsNullOrEmpty(file.AlternateText) ? alternateText : file.AlternateText);
             }
         }
 

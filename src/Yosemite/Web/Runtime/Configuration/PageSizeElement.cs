@@ -5,7 +5,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Configuration
     public class PageSizeElement : ConfigurationElement
     {
         private const string ValuePropertyName = "value";
-        private const string IsDefaultProrpertyName = "default";
+        private const string IsDefaultPropertyName = "default";
 
         /// <summary>
         /// Required and used as the key, so each size must be a distinct integer.
@@ -20,11 +20,11 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Configuration
         /// <summary>
         /// Defaults to false. Nothing here stops several entries from setting it to true.
         /// </summary>
-        [ConfigurationProperty(IsDefaultProrpertyName, IsRequired = false, DefaultValue = "false")]
+        [ConfigurationProperty(IsDefaultPropertyName, IsRequired = false, DefaultValue = "false")]
         public bool IsDefault
         {
-            get { return (bool)this[IsDefaultProrpertyName]; }
-            set { this[IsDefaultProrpertyName] = value; }
+            get { return (bool)this[IsDefaultPropertyName]; }
+            set { this[IsDefaultPropertyName] = value; }
         }
     }
 }
