@@ -607,7 +607,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             // as distinct from it being present but empty. Status 0 selects the rows treated as
             // active; the same filter applies to banners and password questions.
             return GetOrAddContentItems<Reinsurance_Block>(
-                () => _catalogServiceClient.Reinsurance_Block.Include(rb => rb.Image).Where(rb => rb.Status == 0).ToList(),
+                () => _catalogServiceClient.Reinsurance_Block.Include(rb => rb.Image).Where(rb => rb.Status == StatusType.Ok).ToList(),
                 "ReinsuranceBlocks",
                 out noContentItems);
         }
@@ -620,7 +620,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
         public IEnumerable<Home_Banner> GetHomeBanners(out bool noContentItems)
         {
             return GetOrAddContentItems<Home_Banner>(
-                () => _catalogServiceClient.Home_Banner.Include(hb => hb.Image).Where(hb => hb.Status == 0).ToList(),
+                () => _catalogServiceClient.Home_Banner.Include(hb => hb.Image).Where(hb => hb.Status == StatusType.Ok).ToList(),
                 "HomeBanners",
                 out noContentItems);
         }
@@ -655,7 +655,7 @@ namespace Melreza.WebStore.Yosemite.Web.Runtime.Managers
             bool noContentItem;
             // Questions are sorted by their text so the list is listed alphabetically.
             var questions = GetOrAddContentItems<Password_Question>(
-                () => _catalogServiceClient.Password_Question.Where(pq => pq.Status == 0).OrderBy(pq => pq.Question).ToList(),
+                () => _catalogServiceClient.Password_Question.Where(pq => pq.Status == StatusType.Ok).OrderBy(pq => pq.Question).ToList(),
                 "Questions",
                 out noContentItem);
 
